@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using TELRELIN;
+using GameData = TELRELIN.GameData;
 
 public class AdventurerControll : MonoBehaviour {
 	public string m_pPrefix = string.Empty;

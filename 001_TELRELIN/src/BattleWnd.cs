@@ -1429,7 +1429,7 @@ public class BattleWnd : BaseWnd
 
         string order = PlayerPrefs.GetString("BattleOrder", string.Empty);
         short[] array = null;
-        if (order == string.Empty || !ProtocolBase.ParseArray(ref order, ref array))
+        if (order == string.Empty || !ProtocolBase.ParseArray(ref order, out array))
             return false;
 
         m_BattleAI.LoadOrder(array);

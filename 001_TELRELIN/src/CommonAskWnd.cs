@@ -94,7 +94,7 @@ public class CommonAskWnd : MonoBehaviour
         return ask;
     }
 
-    public static CommonAskWnd CreateCommonAskWnd(string title, string content, Func ok, Func cancel)
+    public static CommonAskWnd CreateCommonAskWnd(string title, string content, Func ok = null, Func cancel = null)
     {
 		GameObject obj = GData.dataLoadManager.LoadObject("THSGUIEx/Common/CommonAskWnd");
         if (obj == null) return null;
@@ -104,7 +104,7 @@ public class CommonAskWnd : MonoBehaviour
         return CreateCommonAskWnd(title, content, ok, cancel, ask);
     }
 
-    public static CommonAskWnd CreateCommonYesNoWnd(string title, string content, Func ok, Func cancel)
+    public static CommonAskWnd CreateCommonYesNoWnd(string title, string content, Func ok, Func cancel = null)
     {
         GameObject obj = GData.dataLoadManager.LoadObject("THSGUIEx/Common/CommonYesNoWnd");
         if (obj == null) return null;

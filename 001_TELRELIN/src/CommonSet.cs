@@ -14,6 +14,7 @@ public class CommonSet : MonoBehaviour {
 		POINT			= 5,//点数
 		PVPPOINT		= 6,//PVP点数
 		PVEPOINT		= 7,//PVE点数
+		BINDME = MONEY, GAMESCORE = REPUTATION, COIN = REPUTATION, OIL = MONEY, SILVER = POINT, GOLD = PVPPOINT, EXP = PVEPOINT,
 	}
 	
 	public UISprite m_Photo;
@@ -104,7 +105,7 @@ public class CommonSet : MonoBehaviour {
 		
 		// Only fragment items show the badge; other items hide it so a reused slot drops an
 		// earlier badge.
-		if(m_ItemData.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.TYPE.TYPE_FTH_FRAGMENT || m_ItemData.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.TYPE.TYPE_EQ_FRAGMENT)
+		if(m_ItemData.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.HERO_FRARMENT || m_ItemData.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEM_FRARMENT)
 		{
 			if(null != m_ItemFragment)
 			{

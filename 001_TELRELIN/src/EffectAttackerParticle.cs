@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TELRELIN.GameData;
-using BattleAI;
+using static BattleAI;
 
 /// <summary>
 /// Particle effect spawned relative to the attacker. nParam[0] selects mirroring, nParam[1..3] give

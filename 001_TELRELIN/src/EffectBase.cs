@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TELRELIN.GameData;
-using BattleAI;
+using static BattleAI;
 using UnityEngine;
 
 /// <summary>

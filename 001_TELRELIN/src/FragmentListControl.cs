@@ -304,7 +304,7 @@ public class FragmentListControl : BaseWnd
 		// comes back in ItemChangeClick.
 		this.m_TargetItem = ItemMsgData.m_Item;
 		this.m_TargetChangeNum = ItemMsgData.m_ChangeCount;
-		if (this.m_TargetItem.ItemData.cType != TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT && this.m_TargetItem.ItemData.cType != TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT)
+		if (this.m_TargetItem.ItemData.cType != (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT && this.m_TargetItem.ItemData.cType != (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT)
 		{
 			return;
 		}
@@ -315,12 +315,12 @@ public class FragmentListControl : BaseWnd
 		}
 		// Fragments are checked against the item stack limit and hero fragments against the hero
 		// limit, each by the number of results.
-		if (this.m_TargetItem.ItemData.cType == TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT && (int)((long)((ulong)GData.PlayerParams.GetItemStackNum()) + (long)this.m_TargetChangeNum) > GData.PlayerParams.m_nItemLimit)
+		if (this.m_TargetItem.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT && (int)((long)((ulong)GData.PlayerParams.GetItemStackNum()) + (long)this.m_TargetChangeNum) > GData.PlayerParams.m_nItemLimit)
 		{
 			CommonAskWnd.CreateCommonAskWnd(string.Empty, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1074u).pString, null, null);
 			return;
 		}
-		if (this.m_TargetItem.ItemData.cType == TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT && GData.PlayerParams.m_Heros.Count + this.m_TargetChangeNum > GData.PlayerParams.m_nHeroLimit)
+		if (this.m_TargetItem.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT && GData.PlayerParams.m_Heros.Count + this.m_TargetChangeNum > GData.PlayerParams.m_nHeroLimit)
 		{
 			CommonAskWnd.CreateCommonAskWnd(string.Empty, TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1074u).pString, null, null);
 			return;
@@ -328,11 +328,11 @@ public class FragmentListControl : BaseWnd
 		// Cost is uParam2[0] × count × uParam4[0]. For example 10 × 2 × 100 gives 2000.
 		long num = (long)((ulong)this.m_TargetItem.ItemData.uParam2[0] * (ulong)((long)this.m_TargetChangeNum) * (ulong)this.m_TargetItem.ItemData.uParam4[0]);
 		string text = string.Empty;
-		if (this.m_TargetItem.ItemData.cType == TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT)
+		if (this.m_TargetItem.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_FRAGMENT)
 		{
 			text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ITEMDATA_>.GetData(this.m_TargetItem.ItemData.uParam1[0]).pName;
 		}
-		else if (this.m_TargetItem.ItemData.cType == TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT)
+		else if (this.m_TargetItem.ItemData.cType == (byte)TELRELIN.GameData._ITEMDATA_.ITEMTYPE.ITEMTYPE_HEROFRAGMANT)
 		{
 			text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(this.m_TargetItem.ItemData.uParam1[0]).pName;
 		}

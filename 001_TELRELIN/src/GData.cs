@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using UnityEngine;
 using TELRELIN.Tasks.Base;
+using TELRELIN.Data;
+using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>
 /// Global game state: the settings, the player's data, and the entry points of the task scheduler
@@ -24,11 +27,56 @@ public static class GData
 	public static SettingType g_SettingType;
 	public static FontType g_FontType;
 
+	public static DataLoadManager dataLoadManager = new DataLoadManager();
+	public static PlayerParams PlayerParams = new PlayerParams();
+	public static PatcherMainObject m_PatcherMainObject;
+	public static string g_pAccount = string.Empty;
+	public static C2A_NotifyToken g_NotifyToken = new C2A_NotifyToken();
+
+	// The scene's panel and cameras, made by GameMainObject.
+	public static GameObject m_MainPanel;
+	public static Camera m_CameraMain;
+	public static Camera m_CameraBattle;
+	public static Camera m_CameraForeground;
+	public static Camera m_CameraBackground;
+	public static CameraTalk m_CameraTalk;
+
+	// What this client offers.
+	public static bool IsTutorial = true;
+	public static bool g_bGooglePlay = true;
+	public static bool g_bMyCard = true;
+	public static bool g_bPVP = true;
+	public static bool g_bDailyActivity = true;
+	public static bool g_bRaidBattle = true;
+
+	private static DateTime m_ServerTime = DateTime.Now;
+	private static float m_fServerTimeAt;
+
+	/// <summary>
+	/// The server's clock: the time it last sent, run on by the time passed since.
+	/// </summary>
+	public static DateTime ServerTime
+	{
+		get { return m_ServerTime.AddSeconds(Time.realtimeSinceStartup - m_fServerTimeAt); }
+		set
+		{
+			m_ServerTime = value;
+			m_fServerTimeAt = Time.realtimeSinceStartup;
+		}
+	}
+
+	public static string GetTipString(int id)
+	{
+		return _GAMEDATA_<uint, _STRINGDATA_>.GetData((uint)id).pString;
+	}
+
 	/// <summary>
 	/// Reads the settings file (Resources "Settings"): one "name=value" a line.
 	/// </summary>
 	public static void LoadSettings()
 	{
+		g_pAccount = PlayerPrefs.GetString("Account", string.Empty);
+
 		TextAsset settings = Resources.Load("Settings") as TextAsset;
 		foreach (string line in settings.text.Split('\n'))
 		{

@@ -132,7 +132,7 @@ public class HeroCombineControl : BaseWnd
 
 	public void Load()
 	{
-		m_OrderLabel.text = TELRELIN.GameData.GData.PlayerParams.SetOrderLabel();
+		m_OrderLabel.text = GData.PlayerParams.SetOrderLabel();
 		//MainHeroSetting
         m_MainHeros.Clear();
         List<DB_HERO_DATA> Heros = Filter(GData.PlayerParams.GetHeroList());
@@ -411,7 +411,7 @@ public class HeroCombineControl : BaseWnd
 	#region [Wnd 開啟 切換 更新]
     private void HeroUpdate()
     {
-		m_OrderLabel.text = TELRELIN.GameData.GData.PlayerParams.SetOrderLabel();
+		m_OrderLabel.text = GData.PlayerParams.SetOrderLabel();
 
         List<DB_HERO_DATA> Heros = Filter(GData.PlayerParams.GetHeroList());
         // Only refreshes when the filtered count still matches the built cells; if it changed,

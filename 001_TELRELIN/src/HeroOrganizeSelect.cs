@@ -1,4 +1,5 @@
 using TELRELIN;
+using NetworkTasks = TELRELIN.NetworkTasks;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using System;

@@ -220,7 +220,7 @@ public class MainScreenControll : MonoBehaviour
         NetworkTask.PostPacket(new C2M_GetActivity());         //查询活动
         NetworkTask.PostPacket(new C2M_PointRecord());
         NetworkTask.PostPacket(new C2M_AwardRecord());
-		NetworkTask.PostPacket (new C2M_GetNotify ());
+		NetworkTask.PostPacket (new C2M_GetNotifyData ());
 
         if (Switching.g_Instance != null)
         {

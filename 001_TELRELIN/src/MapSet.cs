@@ -138,7 +138,7 @@ public class MapSet : MonoBehaviour
         // 競技場
         else if (Vestiges.id == 4000)
         {
-            DB_ACTIVITY_DATA Arena = GData.PlayerParams.GetArena();
+            DB_ACTIVITY_DATA Arena = GData.PlayerParams.GetWorldBoss();
             if (Arena != null)
             {
                 // For the arena the activity label shows remaining time rather than bonus text.

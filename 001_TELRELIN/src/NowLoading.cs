@@ -31,7 +31,7 @@ public class NowLoading : MonoBehaviour
     /// Reuses the existing instance if there is one; each call resets its timeout, target and
     /// message.
     /// </summary>
-    static public NowLoading CreateNowLoading(float maxtime, MonoBehaviour target)
+    static public NowLoading CreateNowLoading(float maxtime, MonoBehaviour target = null)
     {
         if (g_Instance == null)
         {

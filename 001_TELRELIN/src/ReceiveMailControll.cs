@@ -477,7 +477,7 @@ public class ReceiveMailControll : BaseWnd
 				{
                     var pTmpItem = DB_ITEM_DATA.CreateItem(data2.id, Mail.get1[2], 0L);
 					this.m_GetCommon1.SetData(pTmpItem, Mail.IsGetAward());
-					this.m_GetCommon1.m_ClickFunc = this.m_GetCommon1.ItemDetailOpenNoSell;
+					this.m_GetCommon1.m_ClickFunc = this.m_GetCommon1.ItemDetailOpen;
 				}
 				else
 				{
@@ -578,7 +578,7 @@ public class ReceiveMailControll : BaseWnd
 				{
                     var pTmpItem = DB_ITEM_DATA.CreateItem(data4.id, Mail.get2[2], 0L);
 					this.m_GetCommon2.SetData(pTmpItem, Mail.IsGetAward());
-					this.m_GetCommon2.m_ClickFunc = this.m_GetCommon2.ItemDetailOpenNoSell;
+					this.m_GetCommon2.m_ClickFunc = this.m_GetCommon2.ItemDetailOpen;
 				}
 				else
 				{

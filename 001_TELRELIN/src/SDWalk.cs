@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using TELRELIN;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// Moves a small character around at random inside the limit box. It loops walk or attack actions

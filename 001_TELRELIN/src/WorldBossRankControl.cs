@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using GameServer = TELRELIN.Network.Protocols.GameClient.GameServer;
-using Utility;
 
 /// <summary>
 /// Leaderboard window; m_IsLast switches between last event's scores and the current ones.

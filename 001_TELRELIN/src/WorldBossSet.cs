@@ -4,7 +4,6 @@ using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using GameData = TELRELIN.GameData;
 using GameServer = TELRELIN.Network.Protocols.GameClient.GameServer;
-using Utility;
 
 /// <summary>
 /// Boss panel showing portrait, score, rank and attempts left for the current or last world boss

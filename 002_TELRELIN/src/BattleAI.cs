@@ -14,6 +14,7 @@ public class BattleAI : CoroutineManager
 		DEUCE,		//平
 		MONSTER,	//输
 		HERO,		//赢
+		NONE = DEUCE, ENEMY = MONSTER, SELF = HERO, Own = HERO,
 	}
 	public enum Rune
 	{

@@ -66,30 +66,30 @@ namespace TELRELIN
 			//攻击类型
             public enum Type : int
             {
-                AttackerJumpAttack = 1,     //攻击者跑动到攻击点后攻击
-                AttackerAttack,             //攻击者移动攻击
-                AttackerCast,               //攻击者出招
-                AttackerBlur,               //攻击者模糊（放在招式后面用于直线冲锋招式）
-                AttackerColor,              //攻击者变色
-                DefenderScale,              //防御者缩放
-                DefenderMove,               //防御者移动
-                DefenderReborn,             //防御者苏生
-                Hit,                        //受击
-                CreateAttackerParticle,     //创建攻击者特效
-                CreateDefenderParticle,     //创建防守者特效
-                CreateWorldParticle,        //创建世界特效
-                ParticleRemove,             //粒子移除
-                ParticleFade,               //粒子淡入
-                ParticleScale,              //粒子缩放
-                ParticleMoveDir,            //粒子按方向移动
-                ParticleTraceLinear,        //粒子跟踪（线性移动）
-                ParticleParabola,           //粒子抛物线弹落
-                ParticleDrag,               //粒子落下蓄电
-                ParticleRotate,             //粒子旋转
-                ParticlePause,              //特效暂停特定时间
-                PlaySound,                  //播放声音
-                EarthQuake,                 //播放地震
-                ParticleTraceAll,             //粒子跟踪（线性移动）所以战士 
+                ATTACKER_JUMP_ATTACK = 1,     //攻击者跑动到攻击点后攻击
+                ATTACKER_ATTACK,             //攻击者移动攻击
+                ATTACKER_CAST,               //攻击者出招
+                ATTACKER_OPACITY,               //攻击者模糊（放在招式后面用于直线冲锋招式）
+                ATTACKER_COLOR,              //攻击者变色
+                DEFENDER_SCALE,              //防御者缩放
+                DEFENDER_MOVE,               //防御者移动
+                DEFENDER_REBORN,             //防御者苏生
+                START_TIME,                        //受击
+                ATTACKER_PARTICLE,     //创建攻击者特效
+                DEFENDER_PARTICLE,     //创建防守者特效
+                WORLD_PARTICLE,        //创建世界特效
+                PARTICLE_REMOVE,             //粒子移除
+                PARTICLE_FADE,               //粒子淡入
+                PARTICLE_SCALE,              //粒子缩放
+                PARTICLE_MOVE_DIRECTION,            //粒子按方向移动
+                PARTICLE_TRACE_LINEAR,        //粒子跟踪（线性移动）
+                PARTICLE_PARABOLA,           //粒子抛物线弹落
+                PARTICLE_DRAG,               //粒子落下蓄电
+                PARTICLE_ROTATE,             //粒子旋转
+                PARTICLE_PAUSE,              //特效暂停特定时间
+                CAMERA_MAIN_POST_SOUND,                  //播放声音
+                CAMERA_MAIN_POST_VIRBRATE,                 //播放地震
+                PARTICLE_TRACE_ALL,             //粒子跟踪（线性移动）所以战士 
             }
 
             // Data

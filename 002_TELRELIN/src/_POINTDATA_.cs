@@ -144,13 +144,19 @@ namespace TELRELIN
                 EASY,
                 NORMAL,
                 HARD,
+                NOMAL = NORMAL,
+                Normal = NORMAL,
+                Hard = HARD,
+                EXTRAEASY = NORMAL,
+                EXTRAHARD = HARD,
+                POINT_GROUP_BOSS = NORMAL,
             }
 
             /// <summary>
             /// Accepted array lengths are 0 to 3. An empty array pays 0, and a single value applies
             /// to every difficulty. With two values, NORMAL and HARD both get the second value.
             /// </summary>
-            public int nMoney(Type NowType)
+            public int nMoney(Type NowType = Type.EASY)
             {
                 if (nMoneyArray.Length == 0)
                     return 0;
@@ -176,7 +182,7 @@ namespace TELRELIN
             /// <summary>
             /// Follows the same length rules as nMoney.
             /// </summary>
-            public int nExp(Type NowType)
+            public int nExp(Type NowType = Type.EASY)
             {
                 if (nExpArray.Length == 0)
                     return 0;

@@ -13,6 +13,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		// Unity 4's shortcuts; a placeholder's collider is a BoxCollider, as NGUI's are.
+		public Collider collider { get { return GetComponent<Collider>() ?? (m_GameObject.m_Placeholder ? m_GameObject.AddComponent<BoxCollider>() : null); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }

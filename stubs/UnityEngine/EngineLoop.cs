@@ -180,7 +180,7 @@ namespace UnityEngine
 				s_Behaviours.Remove(mb);
 			}
 			c.m_Destroyed = true;
-			c.m_GameObject.m_Components.Remove(c);
+			if (!(c is Transform)) c.m_GameObject.m_Components.Remove(c);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
@@ -300,18 +300,25 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject child = new GameObject(name, false);
-				child.m_Placeholder = true;
-				child.m_PlaceholderDepth = depth;
-				child.transform.m_Parent = parent.transform;
-				parent.transform.m_Children.Add(child.transform);
-				if (parent.m_InScene) { child.m_InScene = true; Remember(child); }
+				// Under a holder of its own, so that the code's parent.SetActive reaches no further than a prefab's would.
+				GameObject child = PlaceholderChild(PlaceholderChild(parent, name, depth), name, depth);
 				if (type == typeof(GameObject)) return child;
 				return type == typeof(Transform) ? (object)child.transform : child.GetComponent(type);
 			}
 			if (type == typeof(Object)) return CreatePlaceholderPrefab(name);
 			try { return Activator.CreateInstance(type, true); }
 			catch (MissingMethodException) { return null; }
+		}
+
+		static GameObject PlaceholderChild(GameObject parent, string name, int depth)
+		{
+			GameObject child = new GameObject(name, false);
+			child.m_Placeholder = true;
+			child.m_PlaceholderDepth = depth;
+			child.transform.m_Parent = parent.transform;
+			parent.transform.m_Children.Add(child.transform);
+			if (parent.m_InScene) { child.m_InScene = true; Remember(child); }
+			return child;
 		}
 
 		internal static Component CloneComponent(Component original)

@@ -91,3 +91,17 @@ namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
 }
+
+namespace UnityEngine
+{
+	/// <summary>Unity's legacy networking: only the local player's address is asked for.</summary>
+	public static class Network
+	{
+		public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+	}
+
+	public struct NetworkPlayer
+	{
+		public string ipAddress { get { return "127.0.0.1"; } }
+	}
+}

@@ -18,8 +18,8 @@ namespace TELRELIN.GameData
             /// <summary>
             /// Values start at 1, so a zero read from the "type" column matches no member.
             /// </summary>
-            EVERYDAY = 1,
-            ONCE,
+            DAY = 1,
+            SET,
         }
         public enum AwardFinType : byte
         {
@@ -27,24 +27,24 @@ namespace TELRELIN.GameData
             /// These numbers are cast straight from the "fintype" column, so a table row and its
             /// member must keep the same value.
             /// </summary>
-            LOGIN_COUNT=1,
-            KEEP_LOGIN=2,
-            INVITE=3,
-            POINT_BUY=4,
-            REPUTATION_DRAW=5,
-            REPUTATION_TEN_DRAW=6,
-            POINT_DRAW=7,
-            POINT_TEN_DRAW=8,
-            PLAYER_LEVEL=9,
-            OPEN_POINT=10,
-            OVER_POINT=11,
-            FRIEND_COUNT=12,
-            BATTLE_COUNT=13,
-            COMBINE_HERO=14,
-            RANKUP_HERO=15,
-            HERO_RANK=16,
-            COUNT=17,
-            ACTIVITY_AWARD=18,
+            LOGIN=1,
+            SENDENERGYONEDAY=2,
+            INVITECOUNT=3,
+            POINT=4,
+            LEVELCLEAR=5,
+            HARDCLEARPOINT=6,
+            HELPCOUNT=7,
+            HELPOTHERCOUNT=8,
+            LV=9,
+            COLLECT=10,
+            CARBONCLEAR=11,
+            FRIEND=12,
+            CLEARPOINT=13,
+            EXPCLEAR=14,
+            MONEYCLEAR=15,
+            HEROLVCOUNT=16,
+            CLEARPIECE=17,
+            ACTIVITYCONTINUITY=18,
         }
         /// <summary>
         /// This is a shared id constant declared here. Nothing in this class reads it.

@@ -1,5 +1,4 @@
 using System.Xml.XPath;
-using Ionic.Zlib;
 
 namespace TELRELIN.GameData
 {

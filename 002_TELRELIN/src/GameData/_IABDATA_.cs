@@ -9,7 +9,8 @@ namespace TELRELIN.GameData {
     public enum Type : int {
       GooglePlay = 1,
       MyCard = 2,
-      AppStore = 3
+      AppStore = 3,
+      Point = GooglePlay
     }
 
     public string  pSku =        GetString ("sku");

@@ -35,7 +35,12 @@ namespace TELRELIN.GameData {
         GUILD_BOSS = 22,
         HERO_FRARMENT = 23,
         ITEM_FRARMENT = 24,
-        Num = 25
+        Num = 25,
+        GUILDBOSS = GUILD_BOSS,
+        FRAGMENT_HERO = HERO_FRARMENT,
+        ITEMTYPE_HEROFRAGMANT = HERO_FRARMENT,
+        ICON = ITEM_FRARMENT,
+        ITEMTYPE_FRAGMENT = ITEM_FRARMENT
     }
 
     /*********************************************/

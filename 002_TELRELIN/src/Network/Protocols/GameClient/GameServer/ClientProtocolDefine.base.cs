@@ -777,7 +777,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             return false;
         }
 
-        public static DB_HERO_DATA CreateHero(uint hero, byte rank, long loginID)
+        public static DB_HERO_DATA CreateHero(uint hero, byte rank, long loginID = 0)
         {
             _HERODATA_ hd = _GAMEDATA_<uint, _HERODATA_>.GetData(hero);
             if (hd == null)

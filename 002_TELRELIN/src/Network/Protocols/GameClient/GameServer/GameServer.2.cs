@@ -3,6 +3,59 @@ using TELRELIN.Network.Protocols;
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
 	/// <summary>
+	/// Request for the heroes of a draw pool; M2C_GetDrawInfo answers it.
+	/// </summary>
+	public class C2M_GetDrawInfo : ProtocolBase
+	{
+		public byte DrawType;
+		public C2M_GetDrawInfo()
+		{
+			this.ID = ProtocolID.C2M_GetDrawInfo;
+		}
+		public static C2M_GetDrawInfo Load(byte[] UnpackData)
+		{
+			C2M_GetDrawInfo protocol = new C2M_GetDrawInfo();
+			protocol.Unpack(UnpackData);
+			return protocol;
+		}
+		public override void PackMembers(ref BinaryPacker packer)
+		{
+			base.PackMembers(ref packer);
+			packer.Pack_byte(this.DrawType);
+		}
+		public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+		{
+			base.UnpackMembers(ref Unpacker);
+			this.DrawType = Unpacker.Get_byte();
+		}
+		public override string DefaultToString()
+		{
+			string result = base.DefaultToString();
+			if (result != string.Empty)
+				result = "{" + result + "},";
+			result += this.DrawType.ToString("x") + ",";
+			return result;
+		}
+		public override bool DefaultParse(ref string p)
+		{
+			if (p == string.Empty)
+				return true;
+			if (p[0] == '{')
+			{
+				string temp = p.Substring(1);
+				if (base.DefaultParse(ref temp))
+				{
+					int index = temp.IndexOf("},");
+					if (index >= 0)
+						p = temp.Substring(index + 2);
+				}
+			}
+			if (!ProtocolBase.ParseByte(ref p, ref this.DrawType))
+				return false;
+			return true;
+		}
+	}
+	/// <summary>
 	/// Server reply listing draw-pool heroes. Each array is written with its own length, so the two
 	/// arrays are not forced to match in size.
 	/// </summary>
@@ -1119,6 +1172,65 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 }
             }
             return true;
+        }
+    }
+    /// <summary>
+    /// Reply to a friend-limit expansion, laid out as M2C_FenceExpand.
+    /// </summary>
+    public class M2C_FriendExpand : ProtocolBase
+    {
+        public Int64 lPoint;
+        public Int32 nLimitAdd;
+        public M2C_FriendExpand()
+        {
+            this.ID = ProtocolID.M2C_FriendExpand;
+        }
+        public static M2C_FriendExpand Load(byte[] UnpackData)
+        {
+            M2C_FriendExpand protocol = new M2C_FriendExpand();
+            protocol.Unpack(UnpackData);
+            return protocol;
+        }
+        public override void PackMembers(ref BinaryPacker packer)
+        {
+            base.PackMembers(ref packer);
+			packer.Pack_int64(this.lPoint);
+			packer.Pack_int32(this.nLimitAdd);
+        }
+        public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+        {
+            base.UnpackMembers(ref Unpacker);
+			this.lPoint = Unpacker.Get_int64();
+			this.nLimitAdd = Unpacker.Get_int32();
+        }
+        public override string DefaultToString()
+        {
+            string result = base.DefaultToString();
+            if (result != string.Empty)
+                result = "{" + result + "},";
+			result += this.lPoint.ToString("x") + ",";
+			result += this.nLimitAdd.ToString("x") + ",";
+            return result;
+        }
+        public override bool DefaultParse(ref string p)
+        {
+            if (p == string.Empty)
+                return true;
+            if (p[0] == '{')
+            {
+                string temp = p.Substring(1);
+                if (base.DefaultParse(ref temp))
+                {
+                    int index = temp.IndexOf("},");
+                    if (index >= 0)
+                        p = temp.Substring(index + 2);
+                }
+            }
+			if (!ProtocolBase.ParseLong(ref p, ref this.lPoint))
+				return false;
+			if (!ProtocolBase.ParseInt(ref p, ref this.nLimitAdd))
+				return false;
+			return true;
         }
     }
 }

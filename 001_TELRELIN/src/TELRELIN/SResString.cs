@@ -1,0 +1,30 @@
+namespace TELRELIN
+{
+    /// <summary>
+    /// Ids of _STRINGDATA_ rows for the title screen.
+    /// </summary>
+    public enum SResString : uint
+    {
+        FACEBOOK_URL = 250,
+        GOOGLE_URL = 251,
+        TITLE_CONTINUE_CODE_INPUT_PASSSWORD = 742,
+        CONTINUE_CODE_FAIL_MESSAGE = 743,
+        POPUP_TITLE_NOTICE = 1011,
+        ESCAPEGAME = 1023,
+        CONTINUE_CODE_FAIL_TITLE = 1059,
+        TITLE_CONTINUE_CODE_INPUT_NAME = 4101,
+        POPUP_CONTINUTE_LOGIN = 4102,
+        REGISTER_INPUT_NOTHING = 4103,
+        REGISTER_INPUT_PASSWORD_NOT_REPEAT = 4104,
+        REGISTER_SUCCESS = 4105,
+        REGISTER_FAIL = 4106,
+        LOGIN_ERROR = 4107,
+        DEFALUT_SERVER_ERROR = 4108,
+        QUICKREGISTER_ACCOUNT = 4109,
+        QUICKREGISTER_PASSWORD = 4110,
+        CHANGEPW_INPUT_NEW_PASSWORD = 4111,
+        CHANGEPW_CP_FIRST = 4112,
+        CHANGEPW_FAIL = 4113,
+        CHANGEPW_SUCCESS = 4114,
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+	public class M2C_UpdateMessage : ProtocolBase
+	{
+		public string pMessage = string.Empty;
+		public M2C_UpdateMessage()
+		{
+			ID = ProtocolID.M2C_UpdateMessage;
+		}
+
+		public static M2C_UpdateMessage Load(byte[] UnpackData)
+		{
+			M2C_UpdateMessage kRet = new M2C_UpdateMessage();
+			kRet.Unpack(UnpackData);
+			return kRet;
+		}
+
+		public override void PackMembers(ref BinaryPacker packer)
+		{
+			base.PackMembers(ref packer);
+			packer.Pack_string(pMessage);
+		}
+
+		public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+		{
+			base.UnpackMembers(ref Unpacker);
+			pMessage = Unpacker.Get_string();
+		}
+
+		public override string DefaultToString()
+		{
+			string p = base.DefaultToString();
+			if(p != string.Empty) p = '{' + p + "},";
+			p += pMessage + ',';
+			return p;
+		}
+
+		public override bool DefaultParse(ref string p)
+		{
+			if(p == string.Empty) return true;
+			if(p[0] == '{')
+			{
+				string _p = p.Substring(1);
+				if(base.DefaultParse(ref _p))
+				{
+					int index = _p.IndexOf("},");
+					if(index >= 0) p = _p.Substring(index+2);
+				}
+			}
+			if(ParseString(ref p,ref pMessage) == false) return false;
+			return true;
+		}
+	}
+}
