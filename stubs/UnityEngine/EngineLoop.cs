@@ -300,6 +300,11 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
 			{
+				// A script the prefab already holds above this one is what such a field points at.
+				for (Transform t = parent.transform; t != null && typeof(MonoBehaviour).IsAssignableFrom(type); t = t.m_Parent)
+					foreach (Component c in t.gameObject.m_Components)
+						if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+
 				// Under a holder of its own, so that the code's parent.SetActive reaches no further than a prefab's would.
 				GameObject child = PlaceholderChild(PlaceholderChild(parent, name, depth), name, depth);
 				if (type == typeof(GameObject)) return child;
