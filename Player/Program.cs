@@ -1,8 +1,15 @@
 // The host's part of the start, as Unity's player does it: point the engine at the project's Assets folder,
 // create the scene's root GameObject carrying GameMainObject, and run frames until Application.Quit()
 // or the frame limit given on the command line (0 or none: no limit).
+// The player's touches come from standard input, one a line: a handler name is a tap on the button on screen
+// that sends it (the newest such one), and "type TEXT" types into the newest input field on screen. Each waits
+// until the screen has offered it for half a second. What the screen shows is printed after each touch and at the end.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 namespace Player
@@ -13,10 +20,54 @@ namespace Player
 		{
 			int maxFrames = args.Length > 0 ? int.Parse(args[0]) : 0;
 			EngineLoop.AssetsPath = FindAssets();
+			ConcurrentQueue<string> touches = new ConcurrentQueue<string>();
+			new Thread(() => { for (string line; (line = Console.In.ReadLine()) != null;) touches.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
+
 			new GameObject("GameMainObject").AddComponent<GameMainObject>();
-			int frames = EngineLoop.Run(maxFrames);
+			int frames = 0, offered = 0;
+			while (!EngineLoop.QuitRequested && (maxFrames <= 0 || frames < maxFrames))
+			{
+				EngineLoop.RunFrame();
+				frames++;
+				if (!touches.TryPeek(out string touch))
+					continue;
+				offered = touch.Length == 0 || Touch(touch, offered < 15) ? offered + 1 : 0;
+				if (offered > 15)
+				{
+					touches.TryDequeue(out touch);
+					offered = 0;
+					if (touch.Length > 0) PrintScreen(touch);
+				}
+			}
+			PrintScreen("end");
 			Console.WriteLine("Ran " + frames + " frames.");
 			return 0;
+		}
+
+		static MonoBehaviour[] OnScreen()
+		{
+			return GData.m_MainPanel == null ? new MonoBehaviour[0] : GData.m_MainPanel.GetComponentsInChildren<MonoBehaviour>();
+		}
+
+		/// <summary>Tells whether the screen offers the touch; unless only looking, makes it.</summary>
+		static bool Touch(string touch, bool look)
+		{
+			if (touch.StartsWith("type "))
+			{
+				UIInput input = OnScreen().OfType<UIInput>().LastOrDefault();
+				if (input != null && !look) input.text = touch.Substring(5);
+				return input != null;
+			}
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			MonoBehaviour target = OnScreen().LastOrDefault(mb => mb.enabled && mb.GetType().GetMethod(touch, flags, null, Type.EmptyTypes, null) != null);
+			if (target != null && !look) target.SendMessage(touch);
+			return target != null;
+		}
+
+		static void PrintScreen(string after)
+		{
+			string[] texts = OnScreen().OfType<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+			Console.WriteLine("Screen after " + after + ": " + string.Join(" | ", texts));
 		}
 
 		/// <summary>The Assets folder of the checkout this program was built from.</summary>

@@ -18,7 +18,7 @@ namespace TELRELIN.Tests
 			return new GameObject("GameMainObject").AddComponent<GameMainObject>();
 		}
 
-		static string AssetsPath([CallerFilePath] string here = "")
+		internal static string AssetsPath([CallerFilePath] string here = "")
 		{
 			return Path.Combine(Path.GetDirectoryName(here), "..", "Assets");
 		}

@@ -29,7 +29,7 @@ namespace TELRELIN.Tests
 		{
 			Assert.Equal("Notice", _GAMEDATA_<uint, _STRINGDATA_>.GetData(1011).pString);
 			Assert.Null(_STRINGDATA_.GetData(1012));
-			Assert.Equal(139u, _STRINGDATA_.GetByIndex(0).id);
+			Assert.Equal(_STRINGDATA_.GetDataList().Min(x => x.id), _STRINGDATA_.GetByIndex(0).id);
 			Assert.Null(_STRINGDATA_.GetByIndex(_STRINGDATA_.GetMaxCount()));
 			Assert.Equal(new[] { "Warrior", "Mage", "Healer" }, _STRINGDATA_.RangeData(4011, 4013).Select(x => x.pString));
 		}

@@ -642,7 +642,7 @@ public class DrawPageControl : BaseWnd
                     commonAskWnd.m_ButtonLabel[1].text = GameDataMgr.m_stStringDB.GetData(2503).pString;
                     commonAskWnd.m_ButtonLabel[2].text = GameDataMgr.m_stStringDB.GetData(1057).pString;
                 }
-                else if (GData.PlayerParams.GetPoint() + GData.PlayerParams.GetFreePoint() < GameDataMgr.m_stPriceDB.GetData(2).Point && ((GData.PlayerParams.m_uFlag & 0x01) != 0))
+                else if (GData.PlayerParams.GetReputation() < GameDataMgr.m_stPriceDB.GetData(2).Reputation && ((GData.PlayerParams.m_uFlag & 0x01) != 0))
                 {
                     CommonAskWnd.CreateCommonAskWnd(GameDataMgr.m_stStringDB.GetData(1011).pString, GameDataMgr.m_stStringDB.GetData(340).pString, null, null);
                 }

@@ -22,6 +22,10 @@ public static class GData
 
 	public static string HttpServerURL = string.Empty;
 	public static string HttpFrontURL = string.Empty;
+	// The outside sign-in services: Google's and Facebook's user info, and the 1758 member API.
+	public static string GoogleApiURL = string.Empty;
+	public static string FacebookGraphURL = string.Empty;
+	public static string MemberApiURL = string.Empty;
 	public static PatchType g_PatchType;
 	public static SERVERTYPE g_ServerType;
 	public static SettingType g_SettingType;
@@ -89,6 +93,9 @@ public static class GData
 			{
 				case "HttpServerURL": HttpServerURL = value; break;
 				case "HttpFrontURL": HttpFrontURL = value; break;
+				case "GoogleApiURL": GoogleApiURL = value; break;
+				case "FacebookGraphURL": FacebookGraphURL = value; break;
+				case "MemberApiURL": MemberApiURL = value; break;
 				case "PatchType": g_PatchType = (PatchType)Enum.Parse(typeof(PatchType), value); break;
 				case "ServerType": g_ServerType = (SERVERTYPE)Enum.Parse(typeof(SERVERTYPE), value); break;
 				case "SettingType": g_SettingType = (SettingType)Enum.Parse(typeof(SettingType), value); break;

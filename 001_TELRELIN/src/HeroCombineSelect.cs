@@ -247,7 +247,7 @@ public class HeroCombineSelect : BaseWnd
                         NotExpand.transform.localPosition = pos;
                     }
                     else
-                        NotExpand = NullHero.Clone();
+                        NotExpand = NotExpand.Clone();
                     NotExpand.Center = pos;
                     NotExpand.m_DragFunc = m_FoodHeroCommonList.Drag;
                     NotExpand.m_ReleaseFunc = m_FoodHeroCommonList.Release;

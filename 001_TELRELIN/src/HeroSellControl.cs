@@ -471,11 +471,10 @@ public class HeroSellControl : BaseWnd
 		List<DB_HERO_DATA> NormalHero = new List<DB_HERO_DATA>();
 		foreach (DB_HERO_DATA item in FilterHeros)
 		{
-			// This grouping omits the PVP check that Load applies, so an order that differs from
-			// Load puts heroes in other slots.
 			if (item.IsOrganize()
 				|| item.IsExplore()
-				|| item.IsLock())
+				|| item.IsLock() ||
+				item.IsPVPHero(GData.PlayerParams.m_PVP != null ? GData.PlayerParams.m_PVP.DefTeamIDs : new long[0]))
 			{
 				Heros.Add(item);
 			}

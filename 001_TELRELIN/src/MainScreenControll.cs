@@ -40,6 +40,7 @@ public class MainScreenControll : MonoBehaviour
     /// </summary>
     public static MainScreenControll g_Instance = null;
 
+	[NonSerialized]
 	public MonthLoginControl m_MonthLoginControl;
 
     /// <summary>
@@ -314,6 +315,8 @@ public class MainScreenControll : MonoBehaviour
             }
 
             m_fRsLastUpdateTime = Time.realtimeSinceStartup;
+
+            CheckTime();
         }
 
         // The back key goes to the topmost overlay first: the monthly login panel, then the newest

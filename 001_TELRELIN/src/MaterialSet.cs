@@ -63,6 +63,7 @@ using UnityEngine;
                             }
                             else
                             {
+                                m_Mark.SetActive(true);
                                 m_Num.text = Item.Num + "/" + Num.ToString();
                                 m_Num.gameObject.SetActive(true);
                                 return 0;

@@ -371,7 +371,7 @@ public class PatcherMainObject : MonoBehaviour
 
 
 		// Default version, Version1 + 1 in lower-case hex, used when the version list gives none.
-		m_ProtocolVersion = (TELRELIN.Network.ProtocolID.Version1 + 1).ToString("x");
+		m_ProtocolVersion = ((uint)TELRELIN.Network.ProtocolID.Version1 + 1).ToString("x");
 		m_uTotalCRC = 0;
 
 

@@ -33,6 +33,7 @@ public class ReceiveMailControll : BaseWnd
 	private Material m_NowMat;
 	private Material m_GrayMat;
 	private MailSet m_NowMail;
+	private float m_DeleteBtnX;
     public enum MessageType : byte
     {
         MAIL,
@@ -43,6 +44,7 @@ public class ReceiveMailControll : BaseWnd
     {
         var mail = (Instantiate(Resources.Load(m_Path)) as GameObject).GetComponent<ReceiveMailControll>();
         mail.m_Instance = mail.gameObject;
+        mail.m_DeleteBtnX = mail.m_DeleteBtn.transform.localPosition.x;
         return mail;
     }
     protected override void Init()
@@ -283,6 +285,9 @@ public class ReceiveMailControll : BaseWnd
 		// empty, the delete button moves to x = 0 and the claim button is hidden.
 		if (Mail.get1[0] != 0 || Mail.get2[0] != 0)
 		{
+			// An earlier mail without rewards hid the claim button and centred the delete button.
+			this.m_GetBtn.SetActive(true);
+			this.m_DeleteBtn.transform.localPosition = new Vector3(this.m_DeleteBtnX, this.m_DeleteBtn.transform.localPosition.y, this.m_DeleteBtn.transform.localPosition.z);
 			if (Mail.IsGetAward())
 			{
 				this.m_MailGetAwardBoxCollider.enabled = false;

@@ -18,7 +18,7 @@ public class SetWndControll : BaseWnd
     public GameObject m_Title;//标题
     public GameObject m_Menu;//菜单
 
-    public GameObject[] m_ButtonList;
+    public GameObject[] m_ButtonList = new GameObject[9];//按钮 (Open reads 0..8)
 
     public AdventurerBook m_AdventurerBook;
 
@@ -264,7 +264,7 @@ public class SetWndControll : BaseWnd
             yield break;
 
         NowLoading.CreateNowLoading(float.MaxValue);
-        WWW www = new WWW("https://graph.facebook.com/me?access_token=" + table["access_token"]);
+        WWW www = new WWW(GData.FacebookGraphURL + "me?access_token=" + table["access_token"]);
         yield return www;
 
         if (www.error != null && www.error != string.Empty)
@@ -290,7 +290,7 @@ public class SetWndControll : BaseWnd
             yield break;
 
         NowLoading.CreateNowLoading(float.MaxValue);
-        WWW www = new WWW("https://www.googleapis.com/oauth2/v1/userinfo?access_token=" + table["access_token"]);
+        WWW www = new WWW(GData.GoogleApiURL + "oauth2/v1/userinfo?access_token=" + table["access_token"]);
         yield return www;
 
         if (www.error != null && www.error != string.Empty)

@@ -103,11 +103,11 @@ public class TitleControll : MonoBehaviour {
 
         // beta
         m_1758KEY = "YOUR_API_KEY";
-        m_1758LOGINAPI = "http://test.member-api.example/MemberCenterServiceForSDK/Account/LoginForFac";
-        m_1758GETACCOUNTINFOAPI = "http://test.member-api.example/MemberCenterServiceForSDK/Account/GetAccountInfo";
-        m_1758QUICKREGISTERACCANDPWDAPI = "http://test.member-api.example/MemberCenterServiceForSDK/Account/GenAccountForFac";
-        m_1758JOINAPI = "http://test.member-api.example/MemberCenterServiceForSDK/Account/JoinForFac";
-        m_1758CHANGEPASSWDAPI = "http://test.member-api.example/MemberCenterServiceForSDK/Account/ChangePasswordForFac";
+        m_1758LOGINAPI = GData.MemberApiURL + "MemberCenterServiceForSDK/Account/LoginForFac";
+        m_1758GETACCOUNTINFOAPI = GData.MemberApiURL + "MemberCenterServiceForSDK/Account/GetAccountInfo";
+        m_1758QUICKREGISTERACCANDPWDAPI = GData.MemberApiURL + "MemberCenterServiceForSDK/Account/GenAccountForFac";
+        m_1758JOINAPI = GData.MemberApiURL + "MemberCenterServiceForSDK/Account/JoinForFac";
+        m_1758CHANGEPASSWDAPI = GData.MemberApiURL + "MemberCenterServiceForSDK/Account/ChangePasswordForFac";
 
         // *********************************1758 
     }
@@ -349,7 +349,7 @@ public class TitleControll : MonoBehaviour {
 		NowLoading.CreateNowLoading(float.MaxValue, null);
 
 		// get userinfo
-		WWW www = new WWW("https://www.googleapis.com/oauth2/v1/userinfo?access_token=" + table["access_token"].ToString());
+		WWW www = new WWW(GData.GoogleApiURL + "oauth2/v1/userinfo?access_token=" + table["access_token"].ToString());
 		
 		yield return www;
 

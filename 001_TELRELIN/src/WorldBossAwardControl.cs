@@ -130,7 +130,7 @@ public class WorldBossAwardControl:BaseWnd  {
 	}
 	
 	private void AwardGet(){
-		
+		TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetWorldBossAward(), this);
 	}
 	
 

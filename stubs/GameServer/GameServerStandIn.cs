@@ -27,6 +27,7 @@ public class GameServerStandIn : IDisposable
 	private TcpListener m_Listener;
 	private Dictionary<ProtocolID, ProtocolBase[]> m_Replies = new Dictionary<ProtocolID, ProtocolBase[]>();
 	private List<ProtocolBase> m_Received = new List<ProtocolBase>();
+	private List<Socket> m_Clients = new List<Socket>();
 
 	public int Port { get; private set; }
 
@@ -52,6 +53,48 @@ public class GameServerStandIn : IDisposable
 		lock( m_Replies ) m_Replies[request] = replies;
 	}
 
+	// Sends these to every open connection unasked, as the server pushes its updates.
+	public void Push( params ProtocolBase[] protocols )
+	{
+		lock( m_Clients )
+			foreach( Socket client in m_Clients.Where( c => c.Connected ) )
+				Send( client, protocols );
+	}
+
+	// Ends every open connection, as a server that drops its clients does.
+	public void Drop()
+	{
+		lock( m_Clients )
+		{
+			foreach( Socket client in m_Clients )
+				try { client.Shutdown( SocketShutdown.Both ); } catch( ObjectDisposedException ) { }
+			m_Clients.Clear();
+		}
+	}
+
+	// A scenario (see Program.cs): a request id at the start of a line, then its replies on indented lines.
+	public void LoadScenario( string[] lines )
+	{
+		ProtocolID request = 0;
+		List<ProtocolBase> replies = null;
+		foreach( string line in lines )
+		{
+			if( line.Trim().Length == 0 || line.TrimStart().StartsWith( "#" ) )
+				continue;
+			if( char.IsWhiteSpace( line[0] ) )
+			{
+				replies.Add( GameServerStandIn.ParseProtocol( line.TrimStart() ) );
+				continue;
+			}
+			if( replies != null )
+				Reply( request, replies.ToArray() );
+			request = Enum.Parse<ProtocolID>( line.Trim() );
+			replies = new List<ProtocolBase>();
+		}
+		if( replies != null )
+			Reply( request, replies.ToArray() );
+	}
+
 	// Text form: the class name, a space, then the protocol's own text form (its ToString).
 	public static ProtocolBase ParseProtocol( string line )
 	{
@@ -74,11 +117,13 @@ public class GameServerStandIn : IDisposable
 			while( true )
 			{
 				Socket client = m_Listener.AcceptSocket();
+				lock( m_Clients ) m_Clients.Add( client );
 				new Thread( () => Serve( client ) ) { IsBackground = true }.Start();
 			}
 		}
 		catch( SocketException ) { }
 		catch( ObjectDisposedException ) { }
+		catch( InvalidOperationException ) { }
 	}
 
 	private void Serve( Socket client )
@@ -98,16 +143,22 @@ public class GameServerStandIn : IDisposable
 					lock( m_Received ) m_Received.Add( request );
 					ProtocolBase[] replies;
 					lock( m_Replies ) m_Replies.TryGetValue( request.ID, out replies );
-					foreach( ProtocolBase reply in replies ?? new ProtocolBase[0] )
-					{
-						Console.WriteLine( "-> " + TextOf( reply ) );
-						reply.Pack();
-						client.Send( BitConverter.GetBytes( (UInt32)reply.Data.Length ).Concat( reply.Data ).ToArray() );
-					}
+					Send( client, replies ?? new ProtocolBase[0] );
 				}
 			}
 		}
 		catch( SocketException ) { }
+	}
+
+	private static void Send( Socket client, ProtocolBase[] protocols )
+	{
+		lock( client )
+			foreach( ProtocolBase reply in protocols )
+			{
+				Console.WriteLine( "-> " + TextOf( reply ) );
+				reply.Pack();
+				client.Send( BitConverter.GetBytes( (UInt32)reply.Data.Length ).Concat( reply.Data ).ToArray() );
+			}
 	}
 
 	private static ProtocolBase Unpack( byte[] binary )

@@ -4,7 +4,6 @@
 // replies on the lines below, each indented: a protocol class name, a space, and its text form.
 // Blank lines and lines starting with '#' are skipped.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using TELRELIN.Network;
@@ -15,26 +14,7 @@ public static class Program
 	{
 		GameServerStandIn server = new GameServerStandIn();
 		if( args.Length > 1 )
-		{
-			ProtocolID request = 0;
-			List<ProtocolBase> replies = null;
-			foreach( string line in File.ReadAllLines( args[1] ) )
-			{
-				if( line.Trim().Length == 0 || line.TrimStart().StartsWith( "#" ) )
-					continue;
-				if( char.IsWhiteSpace( line[0] ) )
-				{
-					replies.Add( GameServerStandIn.ParseProtocol( line.TrimStart() ) );
-					continue;
-				}
-				if( replies != null )
-					server.Reply( request, replies.ToArray() );
-				request = Enum.Parse<ProtocolID>( line.Trim() );
-				replies = new List<ProtocolBase>();
-			}
-			if( replies != null )
-				server.Reply( request, replies.ToArray() );
-		}
+			server.LoadScenario( File.ReadAllLines( args[1] ) );
 		Console.WriteLine( "game server stand-in on 127.0.0.1:" + server.Start( int.Parse( args[0] ) ) );
 		Thread.Sleep( Timeout.Infinite );
 	}

@@ -1,8 +1,17 @@
-// Stand-in for NGUI's UIInput: a text field; its text is what was typed, and its default text what it shows when empty.
+// Stand-in for NGUI's UIInput: a text field; its text is what was typed (shown on its label when it has one),
+// and its default text what it shows when empty.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public string text { get; set; } = "";
+	public UILabel label;
+	string mText = "";
+
+	public string text
+	{
+		get { return label != null ? label.text : mText; }
+		set { if (label != null) label.text = value; else mText = value; }
+	}
+
 	public string defaultText { get; set; } = "";
 }

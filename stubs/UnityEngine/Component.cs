@@ -11,6 +11,8 @@ namespace UnityEngine
 		internal GameObject m_GameObject;
 
 		public GameObject gameObject { get { return m_GameObject; } }
+		// A component's name is its GameObject's, as in Unity.
+		public override string name { get { return m_GameObject is null ? base.name : m_GameObject.name; } set { if (m_GameObject is null) base.name = value; else m_GameObject.name = value; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		// Unity 4's shortcuts; a placeholder's collider is a BoxCollider, as NGUI's are.

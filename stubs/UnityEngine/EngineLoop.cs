@@ -40,7 +40,7 @@ namespace UnityEngine
 			ForEachBehaviour(mb => Call(mb, "FixedUpdate"));
 			ForEachBehaviour(mb =>
 			{
-				if (mb.m_Started) return;
+				if (mb.m_Started || DueForDestroy(mb)) return; // Unity starts nothing destroyed in the frame that made it
 				mb.m_Started = true;
 				object r = Call(mb, "Start");
 				if (r is IEnumerator routine) StartCoroutine(mb, routine, "Start");
@@ -57,6 +57,13 @@ namespace UnityEngine
 				if (item.Key) item.Key.DestroyNow();
 			}
 			Input.EndFrame();
+		}
+
+		static bool DueForDestroy(Component c)
+		{
+			foreach (KeyValuePair<Object, float> item in s_DestroyQueue)
+				if (item.Value <= Time.time && (item.Key == c || (item.Key is GameObject go && c.transform.IsChildOf(go.transform)))) return true;
+			return false;
 		}
 
 		/// <summary>Runs frames until Application.Quit() or, when maxFrames is above zero, that many frames.</summary>
@@ -287,6 +294,15 @@ namespace UnityEngine
 			if (depth >= PlaceholderDepthLimit) return;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
+				if (f.IsNotSerialized) continue; // [NonSerialized]: no part of the prefab, only the code sets it
+				// An array the script sized itself (new GameObject[7]) gets its empty slots filled.
+				if (f.GetValue(c) is Object[] items && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && !f.FieldType.GetElementType().IsAbstract)
+					for (int i = 0; i < items.Length; i++)
+						if (items[i] == null) items[i] = (Object)Placeholder(c.gameObject, f.Name, f.FieldType.GetElementType(), depth + 1);
+				// So does a list the script filled with empty slots (new List<GameObject>(new GameObject[8])).
+				if (f.GetValue(c) is IList list && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
+					for (int i = 0; i < list.Count; i++)
+						if (list[i] == null) list[i] = Placeholder(c.gameObject, f.Name, f.FieldType.GetGenericArguments()[0], depth + 1);
 				if (f.IsInitOnly || f.GetValue(c) != null) continue;
 				Type t = f.FieldType;
 				if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()))
@@ -304,6 +320,10 @@ namespace UnityEngine
 				for (Transform t = parent.transform; t != null && typeof(MonoBehaviour).IsAssignableFrom(type); t = t.m_Parent)
 					foreach (Component c in t.gameObject.m_Components)
 						if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+				// A script kept in a static field of its own type (g_Instance) is a scene object, never a part of a
+				// prefab: the field points at the live one, or stays empty until the code sets it.
+				foreach (FieldInfo single in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (single.FieldType == type) return single.GetValue(null) is Object live && live ? live : null;
 
 				// Under a holder of its own, so that the code's parent.SetActive reaches no further than a prefab's would.
 				GameObject child = PlaceholderChild(PlaceholderChild(parent, name, depth), name, depth);
@@ -315,7 +335,7 @@ namespace UnityEngine
 			catch (MissingMethodException) { return null; }
 		}
 
-		static GameObject PlaceholderChild(GameObject parent, string name, int depth)
+		internal static GameObject PlaceholderChild(GameObject parent, string name, int depth)
 		{
 			GameObject child = new GameObject(name, false);
 			child.m_Placeholder = true;
@@ -333,6 +353,11 @@ namespace UnityEngine
 			{
 				mb.m_Awoken = mb.m_Started = mb.m_OnEnableCalled = false;
 				mb.m_Coroutines = new List<Coroutine>();
+				// Unity's Instantiate builds each copy anew: it gets lists and arrays of its own, not the original's.
+				for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (f.GetValue(mb) is ICollection items)
+							f.SetValue(mb, items is Array array ? array.Clone() : Activator.CreateInstance(items.GetType(), items));
 			}
 			return copy;
 		}

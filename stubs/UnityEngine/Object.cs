@@ -12,7 +12,7 @@ namespace UnityEngine
 		int m_InstanceID = s_NextID++;
 		internal bool m_Destroyed;
 
-		public string name { get; set; }
+		public virtual string name { get; set; }
 
 		public Object() { name = GetType().Name; }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources and TextAsset: a text file under Assets/Resources is a TextAsset;
-// any other path is a blank placeholder prefab.
+// any other path is a blank placeholder prefab (with the parts its <path>.prefab file lists, see PrefabLayout).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -34,7 +34,7 @@ namespace UnityEngine
 					break;
 				}
 			}
-			if (result == null) result = EngineLoop.CreatePlaceholderPrefab(Path.GetFileName(path));
+			if (result == null) PrefabLayout.Apply((GameObject)(result = EngineLoop.CreatePlaceholderPrefab(Path.GetFileName(path))), basePath + ".prefab");
 			s_Loaded[path] = result;
 			return result;
 		}

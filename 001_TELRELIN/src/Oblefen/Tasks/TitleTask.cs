@@ -339,7 +339,7 @@ namespace Oblefen.Tasks
 
 			//현재 구버전이면 강제 업데이트 윈도우를 띄운다.
 			if (GData.m_PatcherMainObject != null &&
-				ProtocolID.ProtocolVersion.ToString("x") != GData.m_PatcherMainObject.m_ProtocolVersion)
+				((uint)ProtocolID.ProtocolVersion).ToString("x") != GData.m_PatcherMainObject.m_ProtocolVersion)
 			{
 				CommonAskWnd.CreateCommonAskWnd(_GAMEDATA_<uint, _STRINGDATA_>.GetData(1011).pString,
 												_GAMEDATA_<uint, _STRINGDATA_>.GetData(208).pString,
