@@ -179,10 +179,10 @@ namespace TELRELIN.Tests
 			s.RunUntil(() => Idle(main, typeof(AdventurerBook)));
 			AdventurerBook book = (AdventurerBook)main.m_NowWnd;
 			AdventurerBookToken[] tokens = book.m_CommonList.m_Grid.GetComponentsInChildren<AdventurerBookToken>();
-			Assert.Equal(new[] { "No.1", "No.2", "No.3" }, tokens.Select(t => t.m_ADSetNO.text).OrderBy(t => t));
-			AdventurerBookToken aria = tokens.Single(t => t.m_ADSetNO.text == "No.1");
+			Assert.Equal(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetMaxCount(), tokens.Length);
+			AdventurerBookToken aria = tokens.Single(t => t.m_ADSetHeadPhoto.spriteName == "1001");
 			Assert.False(aria.m_Question.gameObject.activeSelf);
-			Assert.True(tokens.Single(t => t.m_ADSetNO.text == "No.2").m_Question.gameObject.activeSelf);
+			Assert.True(tokens.Single(t => t.m_ADSetHeadPhoto.spriteName == "1002").m_Question.gameObject.activeSelf);
 
 			s.Click(aria, "BtnClick");
 			Assert.Equal(AdventurerBook.Scene.DETAIL, book.m_NowScene);
@@ -496,6 +496,24 @@ namespace TELRELIN.Tests
 			s.Frames(1);
 			Assert.Equal("Quit the game?", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
 			Assert.IsType<MainPageWndControl>(main.m_NowWnd);
+		}
+
+		[Fact]
+		public void AnMKAccountThatHasAPlayerIsPlayedAfterLoggingInAgain()
+		{
+			using Session s = Session.Start();
+			ReplyHome(s);
+			MainScreenControll main = ToSettings(s);
+			s.Reply(ProtocolID.C2M_MKCheck, new M2C_MKCheck { MKID = "4242", IsBind = true });
+			s.Click(main.m_NowWnd, "MKAccountLock");
+			TELRELIN.Platform.Phone.Redirect("http://127.0.0.1:7780/mk/back?openid.mode=id_res&openid.identity=http%3A%2F%2Fmk.example%2Fid%2F4242");
+			s.RunUntil(() => CommonAskWnd.AskCount > 0 && CommonAskWnd.g_Asks.Last().m_ContentLabel.text == "That MK account already has a player. Play as that player?");
+			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
+
+			s.RunUntil(() => MainScreenControll.g_Instance != main && MainScreenControll.g_Instance != null && MainScreenControll.g_Instance.m_NowWnd is MainPageWndControl, 20);
+			Assert.Equal(new[] { "tester", "mk_4242" }, s.Received<C2A_Login>().Select(l => l.pAccount));
+			Assert.Equal("mk_4242", PlayerPrefs.GetString("Account"));
+			Assert.Empty(s.Received<C2M_AccountLock>());
 		}
 	}
 }

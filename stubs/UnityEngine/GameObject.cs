@@ -100,7 +100,7 @@ namespace UnityEngine
 		{
 			T[] found = GetComponentsInChildren<T>(false);
 			if (found.Length > 0) return found[0];
-			return m_Placeholder ? GetComponent<T>() : default(T);
+			return m_Placeholder && m_PlaceholderDepth > 0 ? GetComponent<T>() : default(T); // a prefab's root holds no window made from another prefab
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
