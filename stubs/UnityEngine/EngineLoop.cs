@@ -295,14 +295,12 @@ namespace UnityEngine
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				if (f.IsNotSerialized) continue; // [NonSerialized]: no part of the prefab, only the code sets it
-				// An array the script sized itself (new GameObject[7]) gets its empty slots filled.
-				if (f.GetValue(c) is Object[] items && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && !f.FieldType.GetElementType().IsAbstract)
-					for (int i = 0; i < items.Length; i++)
-						if (items[i] == null) items[i] = (Object)Placeholder(c.gameObject, f.Name, f.FieldType.GetElementType(), depth + 1);
-				// So does a list the script filled with empty slots (new List<GameObject>(new GameObject[8])).
-				if (f.GetValue(c) is IList list && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
-					for (int i = 0; i < list.Count; i++)
-						if (list[i] == null) list[i] = Placeholder(c.gameObject, f.Name, f.FieldType.GetGenericArguments()[0], depth + 1);
+				// An array or list the script sized itself (new GameObject[7], new List<GameObject>(new GameObject[8]))
+				// gets its empty slots filled.
+				Type slot = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+				if (f.GetValue(c) is IList slots && slot != null && typeof(Object).IsAssignableFrom(slot) && !slot.IsAbstract)
+					for (int i = 0; i < slots.Count; i++)
+						if (slots[i] == null) slots[i] = Placeholder(c.gameObject, f.Name, slot, depth + 1);
 				if (f.IsInitOnly || f.GetValue(c) != null) continue;
 				Type t = f.FieldType;
 				if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()))
