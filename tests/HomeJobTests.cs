@@ -91,13 +91,11 @@ namespace TELRELIN.Tests
 		}
 
 		[Fact]
-		public void PassiveUpdatesShowAndTheDailyResetAsksTheServer()
+		public void PassiveUpdatesShowOnTheHomeScreen()
 		{
 			using Session s = Session.Start();
 			ReplyHome(s);
 			s.ReplyLogin();
-			s.Reply(ProtocolID.C2A_Login, new A2C_EntryWorld { login_id = 77, pIP = "127.0.0.1", wPort = (ushort)s.Server.Port, server_time = new System.DateTime(2030, 1, 1, 2, 59, 57) });
-			PlayerPrefs.SetString("MonthLogin", "20300101");
 			s.Click(s.ToTitle(), "TouchClick");
 			MainScreenControll main = s.WaitForMainScreen();
 
@@ -116,11 +114,6 @@ namespace TELRELIN.Tests
 			Assert.Equal("Welcome", main.m_Marquee.text);
 			Assert.True(GData.PlayerParams.m_HeroBookList.ContainsKey(1002));
 			Assert.Equal(2, GData.PlayerParams.m_Items[4].Num);
-
-			s.RunUntil(() => CommonAskWnd.AskCount > 0, 5);
-			Assert.Equal("The date has changed. The game data will be refreshed.", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
-			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
-			s.RunUntil(() => s.Received<C2M_NothingToDo>().Length == 1);
 		}
 
 		static MainScreenControll ToSettings(Session s, M2C_SelfData self = null)
@@ -454,22 +447,6 @@ namespace TELRELIN.Tests
 			Assert.Equal(terms.Substring(77, 77), agree.m_Agree1.text);
 			s.Click(agree, "Agree2Down");
 			Assert.Equal(terms.Substring(77, 77), agree.m_Agree2.text);
-		}
-
-		[Fact]
-		public void MonthLoginIsAskedAgainOnceTheServersDateChanges()
-		{
-			using Session s = Session.Start();
-			ReplyHome(s);
-			s.ReplyLogin(new M2C_SelfData { uFlag = 1, pInviteId = "INV1" });
-			s.Reply(ProtocolID.C2A_Login, new A2C_EntryWorld { login_id = 77, pIP = "127.0.0.1", wPort = (ushort)s.Server.Port, server_time = new System.DateTime(2030, 1, 1, 23, 59, 58) });
-			PlayerPrefs.SetString("MonthLogin", "INV120300101");
-			s.Click(s.ToTitle(), "TouchClick");
-			s.WaitForMainScreen();
-			Assert.Empty(s.Received<C2M_MONTHLOGIN>());
-
-			s.RunUntil(() => s.Received<C2M_MONTHLOGIN>().Length > 0, 4);
-			Assert.Equal(2, GData.ServerTime.Day);
 		}
 
 		[Fact]

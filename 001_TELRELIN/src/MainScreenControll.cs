@@ -315,8 +315,6 @@ public class MainScreenControll : MonoBehaviour
             }
 
             m_fRsLastUpdateTime = Time.realtimeSinceStartup;
-
-            CheckTime();
         }
 
         // The back key goes to the topmost overlay first: the monthly login panel, then the newest
