@@ -91,6 +91,21 @@ namespace TELRELIN.Tests
 		}
 
 		[Fact]
+		public void MonthLoginUnansweredIsNotAskedAgain()
+		{
+			using Session s = Session.Start();
+			ReplyHome(s);
+			s.ReplyLogin(new M2C_SelfData { uFlag = 1, pInviteId = "INV1" });
+			PlayerPrefs.DeleteKey("MonthLogin");
+			s.Click(s.ToTitle(), "TouchClick");
+			s.WaitForMainScreen();
+			s.RunUntil(() => s.Received<C2M_MONTHLOGIN>().Length > 0);
+			int asked = s.Received<C2M_MONTHLOGIN>().Length;
+			s.Frames(90);
+			Assert.Equal(asked, s.Received<C2M_MONTHLOGIN>().Length);
+		}
+
+		[Fact]
 		public void PassiveUpdatesShowOnTheHomeScreen()
 		{
 			using Session s = Session.Start();
