@@ -2,8 +2,10 @@
 // create the scene's root GameObject carrying GameMainObject, and run frames until Application.Quit()
 // or the frame limit given on the command line (0 or none: no limit).
 // The player's touches come from standard input, one a line: a handler name is a tap on the button on screen
-// that sends it (the newest such one), and "type TEXT" types into the newest input field on screen. Each waits
+// that sends it (the newest such one), and "type TEXT" types into the newest input field on screen; "#N " before
+// either picks the Nth of those on screen instead (Player lists them when there are several). Each waits
 // until the screen has offered it for half a second. What the screen shows is printed after each touch and at the end.
+// PlayerPrefs are kept in PlayerPrefs.json beside the Assets folder between starts, saved when the game ends.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -20,6 +22,8 @@ namespace Player
 		{
 			int maxFrames = args.Length > 0 ? int.Parse(args[0]) : 0;
 			EngineLoop.AssetsPath = FindAssets();
+			PlayerPrefs.FilePath = Path.GetFullPath(Path.Combine(EngineLoop.AssetsPath, "..", "PlayerPrefs.json"));
+			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; Application.Quit(); };
 			ConcurrentQueue<string> touches = new ConcurrentQueue<string>();
 			new Thread(() => { for (string line; (line = Console.In.ReadLine()) != null;) touches.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
@@ -39,6 +43,7 @@ namespace Player
 					if (touch.Length > 0) PrintScreen(touch);
 				}
 			}
+			PlayerPrefs.Save();
 			PrintScreen("end");
 			Console.WriteLine("Ran " + frames + " frames.");
 			return 0;
@@ -52,22 +57,32 @@ namespace Player
 		/// <summary>Tells whether the screen offers the touch; unless only looking, makes it.</summary>
 		static bool Touch(string touch, bool look)
 		{
-			if (touch.StartsWith("type "))
+			int pick = 0;
+			if (touch.StartsWith("#") && touch.Contains(' '))
 			{
-				UIInput input = OnScreen().OfType<UIInput>().LastOrDefault();
-				if (input != null && !look) input.text = touch.Substring(5);
-				return input != null;
+				int.TryParse(touch.Substring(1, touch.IndexOf(' ') - 1), out pick);
+				touch = touch.Substring(touch.IndexOf(' ') + 1);
 			}
+			bool typing = touch.StartsWith("type ");
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			MonoBehaviour target = OnScreen().LastOrDefault(mb => mb.enabled && mb.GetType().GetMethod(touch, flags, null, Type.EmptyTypes, null) != null);
-			if (target != null && !look) target.SendMessage(touch);
-			return target != null;
+			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && mb.GetType().GetMethod(touch, flags, null, Type.EmptyTypes, null) != null).ToArray();
+			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
+			if (target == null || look) return target != null;
+			if (offers.Length > 1)
+				Console.WriteLine((typing ? "type" : touch) + " is offered by: " + string.Join(", ", offers.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Texts(mb.GetComponentsInChildren<MonoBehaviour>()).Take(2))))));
+			if (typing) ((UIInput)target).text = touch.Substring(5);
+			else target.SendMessage(touch);
+			return true;
+		}
+
+		static string[] Texts(MonoBehaviour[] scripts)
+		{
+			return scripts.OfType<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 		}
 
 		static void PrintScreen(string after)
 		{
-			string[] texts = OnScreen().OfType<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
-			Console.WriteLine("Screen after " + after + ": " + string.Join(" | ", texts));
+			Console.WriteLine("Screen after " + after + ": " + string.Join(" | ", Texts(OnScreen())));
 		}
 
 		/// <summary>The Assets folder of the checkout this program was built from.</summary>

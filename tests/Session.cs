@@ -29,8 +29,9 @@ namespace TELRELIN.Tests
 			File.WriteAllText(Path.Combine(PatchFolder, "version.txt"), versionTxt ?? File.ReadAllText(Path.Combine(Game.AssetsPath(), "Patch", "version.txt")));
 		}
 
-		/// <summary>Starts both servers and the game (account: PlayerPrefs "Account", none for a new player); versionTxt replaces the patch's version.txt.</summary>
-		public static Session Start(string account = "tester", string versionTxt = null)
+		/// <summary>Starts both servers and the game (account: PlayerPrefs "Account", none for a new player); versionTxt replaces the patch's version.txt;
+		/// prefs: the file PlayerPrefs are read from at the start and saved to at the end, as Player keeps them (none: in memory).</summary>
+		public static Session Start(string account = "tester", string versionTxt = null, string prefs = null)
 		{
 			Session s = new Session(versionTxt);
 			s.Server.Start();
@@ -39,7 +40,7 @@ namespace TELRELIN.Tests
 			s.m_Patch.BeginErrorReadLine();
 			WaitForHttp("http://127.0.0.1:" + port + "/version.txt");
 
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.FilePath = prefs;
 			if (account != null) PlayerPrefs.SetString("Account", account);
 			TitleControll.m_ConnectionData = null;
 			MainScreenControll.g_Lock = false;
@@ -144,6 +145,7 @@ namespace TELRELIN.Tests
 		public void Dispose()
 		{
 			EngineLoop.Reset();
+			PlayerPrefs.Save();
 			Server.Drop();
 			Server.Dispose();
 			if (!m_Patch.HasExited) m_Patch.Kill();

@@ -101,13 +101,7 @@ namespace TELRELIN.Tests
 			s.Click(CommonAskWnd.g_Asks[0], "EnterClick");
 
 			s.Server.LoadScenario(NewPlayerScenario(s));
-			s.Click(create, "CheckNameRepeat");
-			s.RunUntil(() => create.m_PageSelectType.activeSelf);
-			s.Click(create, "OnTypeNext");
-			s.RunUntil(() => GData.m_CameraMain.enabled);
-			s.Click(create, "OnSelectTypeOK");
-			s.Click(CommonAskWnd.g_Asks[0], "EnterClick");
-			MainScreenControll main = s.WaitForMainScreen();
+			MainScreenControll main = CreateCharacter(s, create);
 
 			Assert.Equal(new[] { "Alice", "Alice" }, s.Received<C2A_NameRepeat>().Select(r => r.pName));
 			C2A_CreateCharacter sent = s.Received<C2A_CreateCharacter>().Single();
@@ -116,6 +110,41 @@ namespace TELRELIN.Tests
 			Assert.Equal("player-1", PlayerPrefs.GetString("Account"));
 			Assert.Equal("player-1", s.Received<C2M_MapLogin>().Single().account);
 			Assert.Equal("Alice", main.m_MainName.text);
+		}
+
+		// The name is checked, the type chosen and the character made as the new-player scenario answers; then the home window.
+		static MainScreenControll CreateCharacter(Session s, CreateCharacterControll create)
+		{
+			s.Click(create, "CheckNameRepeat");
+			s.RunUntil(() => create.m_PageSelectType.activeSelf);
+			s.Click(create, "OnTypeNext");
+			s.RunUntil(() => GData.m_CameraMain.enabled);
+			s.Click(create, "OnSelectTypeOK");
+			s.Click(CommonAskWnd.g_Asks[0], "EnterClick");
+			return s.WaitForMainScreen();
+		}
+
+		[Fact]
+		public void APlayerMadeInOneRunLogsInWithItsSavedAccountOnTheNextStart()
+		{
+			string prefs = Path.Combine(Path.GetTempPath(), "telrelin-prefs-" + System.Guid.NewGuid().ToString("N"));
+			using (Session s = Session.Start(account: null, prefs: prefs))
+			{
+				s.Server.LoadScenario(NewPlayerScenario(s));
+				s.Click(s.ToTitle(), "TouchClick");
+				s.RunUntil(() => Session.Find<CreateCharacterControll>() != null);
+				s.Frames(1);
+				Session.Find<CreateCharacterControll>().m_CreateName.text = "Alice";
+				CreateCharacter(s, Session.Find<CreateCharacterControll>());
+			}
+			using (Session s = Session.Start(account: null, prefs: prefs))
+			{
+				s.ToMainScreen();
+
+				Assert.Equal("player-1", s.Received<C2A_Login>().Single().pAccount);
+				Assert.Empty(s.Received<C2A_CreateCharacter>());
+			}
+			File.Delete(prefs);
 		}
 
 		[Fact]

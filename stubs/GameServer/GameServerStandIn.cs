@@ -95,11 +95,15 @@ public class GameServerStandIn : IDisposable
 			Reply( request, replies.ToArray() );
 	}
 
-	// Text form: the class name, a space, then the protocol's own text form (its ToString).
+	// Text form: the class name, a space, then the protocol's own text form (its ToString);
+	// a bare protocol id name (one with no class, as A2C_NoAccount) is a message of that id with no body.
 	public static ProtocolBase ParseProtocol( string line )
 	{
 		int space = line.IndexOf( ' ' );
-		ProtocolBase protocol = (ProtocolBase)Activator.CreateInstance( TypesByName[space < 0 ? line : line.Substring( 0, space )] );
+		string name = space < 0 ? line : line.Substring( 0, space );
+		if( space < 0 && !TypesByName.ContainsKey( name ) )
+			return new ProtocolBase { ID = Enum.Parse<ProtocolID>( name ) };
+		ProtocolBase protocol = (ProtocolBase)Activator.CreateInstance( TypesByName[name] );
 		if( !protocol.Parse( space < 0 ? string.Empty : line.Substring( space + 1 ) ) )
 			throw new FormatException( "not a " + protocol.GetType().Name + ": " + line );
 		return protocol;
@@ -107,7 +111,7 @@ public class GameServerStandIn : IDisposable
 
 	public static string TextOf( ProtocolBase protocol )
 	{
-		return protocol.GetType().Name + " " + protocol.ToString();
+		return protocol.GetType() == typeof( ProtocolBase ) ? protocol.ID.ToString() : protocol.GetType().Name + " " + protocol.ToString();
 	}
 
 	private void Accept()

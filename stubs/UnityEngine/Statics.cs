@@ -2,6 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -29,10 +33,24 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 a, Vector3 b, Color color) { }
 	}
 
-	/// <summary>Kept in memory for the life of the process.</summary>
+	/// <summary>Kept in memory for the life of the process; the host may keep them in a file between its starts.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+		static string s_File;
+		/// <summary>The host's file: setting it reads the values from it, Save() writes them to it (each a type letter and its text).</summary>
+		public static string FilePath
+		{
+			get { return s_File; }
+			set
+			{
+				s_File = value;
+				s_Values.Clear();
+				if (File.Exists(value))
+					foreach (KeyValuePair<string, string> kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(value)))
+						s_Values[kv.Key] = kv.Value[0] == 'i' ? int.Parse(kv.Value.Substring(1)) : kv.Value[0] == 'f' ? float.Parse(kv.Value.Substring(1), CultureInfo.InvariantCulture) : kv.Value.Substring(1);
+			}
+		}
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
@@ -45,7 +63,11 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
+		public static void Save()
+		{
+			if (s_File != null)
+				File.WriteAllText(s_File, JsonSerializer.Serialize(s_Values.ToDictionary(kv => kv.Key, kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
+		}
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
