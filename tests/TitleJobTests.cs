@@ -152,14 +152,14 @@ namespace TELRELIN.Tests
 			s.Click(main.m_NowWnd, "ContinueCode");
 			s.RunUntil(() => main.m_NowWnd is ContinueCodeControl);
 			ContinueCodeControl code = (ContinueCodeControl)main.m_NowWnd;
-			s.Reply(ProtocolID.C2M_ProduceContinueCode, new M2C_ProduceContinueCode { DeadLine = new System.DateTime(2030, 1, 2, 3, 4, 5).Ticks });
+			s.Reply(ProtocolID.C2M_ProduceContinueCode, new M2C_ProduceContinueCode { DeadLine = new System.DateTime(2030, 1, 2, 15, 4, 5).Ticks });
 
 			code.m_Password.text = "abc123";
 			s.Click(code, "Produce");
 			s.RunUntil(() => CommonAskWnd.AskCount > 0);
 
 			Assert.Equal(Utility.MD5(Encoding.Default.GetBytes("abc123")), s.Received<C2M_ProduceContinueCode>().Single().Password);
-			Assert.Equal("Your continue code is valid until 2030/01/02 03:04:05.", Dialog());
+			Assert.Equal("Your continue code is valid until 2030/01/02 15:04:05.", Dialog());
 		}
 
 		[Fact]

@@ -101,7 +101,7 @@ public class ContinueCodeControl : BaseWnd
   public void ProduceResponse(long Deadline)
   {
     MainScreenControll.g_Lock = false;
-    CommonAskWnd.CreateCommonAskWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1035u).pString, string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(734u).pString, new System.DateTime(Deadline).ToString("yyyy/MM/dd hh:mm:ss")));
+    CommonAskWnd.CreateCommonAskWnd(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(1035u).pString, string.Format(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(734u).pString, new System.DateTime(Deadline).ToString("yyyy/MM/dd HH:mm:ss")));
   }
 
   void OnTimeout()
