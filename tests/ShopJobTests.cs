@@ -54,11 +54,14 @@ namespace TELRELIN.Tests
 			using Session s = Session.Start();
 			MainScreenControll msc = s.ToMainScreen(Player(100));
 			ShopWndControll shop = ToShop(s, msc);
-			s.Reply(ProtocolID.C2M_GetItemShop, new M2C_GetItemShop { ItemShops = new[] { ShopRow(30, 2) } });
+			// A row that sells a hero holds no item.
+			DB_SHOP_DATA hero = new DB_SHOP_DATA { UID = 10, Name = "Aria", NeedPoint = 20, SellCount = 1, GetItem = null, GetHero = new DB_HERO_DATA { heroID = 1001 } };
+			s.Reply(ProtocolID.C2M_GetItemShop, new M2C_GetItemShop { ItemShops = new[] { ShopRow(30, 2), hero } });
 			Open<ItemShopControl>(s, msc, shop, "OpenItemShop");
-			ItemShopSet set = Session.Find<ItemShopSet>();
+			ItemShopSet set = Session.Find<ItemShopSet>(), heroSet = GData.m_MainPanel.GetComponentsInChildren<ItemShopSet>()[1];
 			Assert.Equal("Ticket", set.m_ItemName.text);
 			Assert.Equal("2 left", set.m_ItemCount.text);
+			Assert.Equal("1001", heroSet.m_ItemPhoto.spriteName);
 
 			s.Reply(ProtocolID.C2M_BuyItemShop, new M2C_BuyItemShop { Points = new M2C_UpdatePoint { lPoint = 70 }, ShopData = ShopRow(30, 1) });
 			s.Click(set, "BuyItem");
@@ -66,6 +69,13 @@ namespace TELRELIN.Tests
 			s.RunUntil(() => set.m_ItemCount.text == "1 left");
 			Assert.Equal(9, s.Received<C2M_BuyItemShop>().Single().ItemShopUID);
 			Assert.Equal("70", msc.m_MainPoint.text);
+
+			hero.SellCount = 0;
+			s.Reply(ProtocolID.C2M_BuyItemShop, new M2C_BuyItemShop { Heros = new[] { hero.GetHero }, ShopData = hero });
+			s.Click(heroSet, "BuyItem");
+			Assert.Equal("Pay 20 points for Aria?", Enter(s));
+			s.RunUntil(() => heroSet.m_ItemCount.text == "Sold out");
+			Assert.Equal(10, s.Received<C2M_BuyItemShop>().Last().ItemShopUID);
 		}
 
 		[Fact]

@@ -12,6 +12,14 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		public int SellCount;
 		public DB_ITEM_DATA GetItem = new DB_ITEM_DATA();
 		public DB_HERO_DATA GetHero = new DB_HERO_DATA();
+		// A row sells an item or a hero: the part it does not hold (id 0) is null, and is packed and written as an empty one.
+		private DB_ITEM_DATA ItemPart { get { return GetItem ?? new DB_ITEM_DATA(); } }
+		private DB_HERO_DATA HeroPart { get { return GetHero ?? new DB_HERO_DATA { heroID = 0 }; } }
+		private void DropEmptyParts()
+		{
+			if(GetItem.ItemID == 0) GetItem = null;
+			if(GetHero.heroID == 0) GetHero = null;
+		}
 		public DB_SHOP_DATA()
 		{
 			ID = ProtocolID.DB_SHOP_DATA;
@@ -33,8 +41,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			packer.Pack_int32(NeedPoint);
 			packer.Pack_int32(NeedReputation);
 			packer.Pack_int32(SellCount);
-			packer.PackProtocolBase(GetItem, false);
-			packer.PackProtocolBase(GetHero, false);
+			packer.PackProtocolBase(ItemPart, false);
+			packer.PackProtocolBase(HeroPart, false);
 		}
 
 		public override void UnpackMembers(ref BinaryUnpacker Unpacker)
@@ -48,6 +56,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			SellCount = Unpacker.Get_int32();
 			GetItem = Unpacker.GetProtocolBase<DB_ITEM_DATA>(false);
 			GetHero = Unpacker.GetProtocolBase<DB_HERO_DATA>(false);
+			DropEmptyParts();
 		}
 
 		public override string DefaultToString()
@@ -60,8 +69,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			p += NeedPoint.ToString("x") + ',';
 			p += NeedReputation.ToString("x") + ',';
 			p += SellCount.ToString("x") + ',';
-			p += "{" + GetItem.ToString() + "},";
-			p += "{" + GetHero.ToString() + "},";
+			p += "{" + ItemPart.ToString() + "},";
+			p += "{" + HeroPart.ToString() + "},";
 			return p;
 		}
 
@@ -85,6 +94,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			if(ParseInt(ref p,ref SellCount) == false) return false;
 			if(ParseProtocol(ref p, out GetItem) == false) return false;
 			if(ParseProtocol(ref p, out GetHero) == false) return false;
+			DropEmptyParts();
 			return true;
 		}
 	}
