@@ -14,7 +14,13 @@ public class CommonSet : MonoBehaviour {
 		POINT			= 5,//点数
 		PVPPOINT		= 6,//PVP点数
 		PVEPOINT		= 7,//PVE点数
-		BINDME = MONEY, GAMESCORE = REPUTATION, COIN = REPUTATION, OIL = MONEY, SILVER = POINT, GOLD = PVPPOINT, EXP = PVEPOINT,
+		BINDME			= REPUTATION,//每日活动奖励的声望
+		GAMESCORE		= MONEY,//每日活动奖励的金钱
+		COIN			= REPUTATION,//邮件奖励的声望
+		OIL				= MONEY,//邮件奖励的金钱
+		SILVER			= POINT,//邮件奖励的点数
+		GOLD			= PVPPOINT,//邮件奖励的PVP点数
+		EXP				= PVEPOINT,//邮件奖励的PVE点数
 	}
 	
 	public UISprite m_Photo;

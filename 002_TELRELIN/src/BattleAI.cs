@@ -14,7 +14,10 @@ public class BattleAI : CoroutineManager
 		DEUCE,		//平
 		MONSTER,	//输
 		HERO,		//赢
-		NONE = DEUCE, ENEMY = MONSTER, SELF = HERO, Own = HERO,
+		NONE	= DEUCE,	//未分胜负
+		ENEMY	= MONSTER,	//输
+		SELF	= HERO,		//赢
+		Own		= HERO,		//赢
 	}
 	public enum Rune
 	{
