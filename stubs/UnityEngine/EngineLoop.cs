@@ -66,18 +66,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>Runs frames until Application.Quit() or, when maxFrames is above zero, that many frames.</summary>
-		public static int Run(int maxFrames)
-		{
-			int frames = 0;
-			while (!QuitRequested && (maxFrames <= 0 || frames < maxFrames))
-			{
-				RunFrame();
-				frames++;
-			}
-			return frames;
-		}
-
 		/// <summary>Runs frames until the condition holds or the seconds of game time run out; tells whether it held.</summary>
 		public static bool RunUntil(Func<bool> condition, float seconds)
 		{
