@@ -19,11 +19,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true) { }
 
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -49,8 +44,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			EngineLoop.ActivationChanged(this, before);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -78,13 +71,6 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
 			if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				return AddComponent(type);
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (c.GetType().Name == type && !c.m_Destroyed) return c;
 			return null;
 		}
 
@@ -135,12 +121,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>(false))
-				EngineLoop.Invoke(mb, methodName, value);
 		}
 
 		public static GameObject Find(string name)
