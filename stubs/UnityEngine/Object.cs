@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public Object() { name = GetType().Name; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
@@ -52,10 +50,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			EngineLoop.ScheduleDestroy(obj, Time.time + t);
 		}
-
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		internal virtual void DestroyNow() { m_Destroyed = true; }
 
