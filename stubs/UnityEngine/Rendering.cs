@@ -39,9 +39,9 @@ namespace UnityEngine
 		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
 	}
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, RGB565 = 4 }
+	public enum FilterMode { Point = 0, Bilinear = 1 }
+	public enum TextureWrapMode { Repeat = 0 }
+	public enum RenderTextureFormat { ARGB32 = 0, RGB565 = 4 }
 
 	public class Texture : Object
 	{
@@ -69,7 +69,6 @@ namespace UnityEngine
 	public struct Matrix4x4
 	{
 		public Vector3 translation;
-		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
 		public Matrix4x4 inverse { get { return new Matrix4x4 { translation = -translation }; } }
 	}
 
@@ -77,10 +76,8 @@ namespace UnityEngine
 	{
 		Material[] m_Materials = new Material[] { new Material((Shader)null) };
 
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new Material[] { value }; } }
 		public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		public Material[] materials { get { return m_Materials; } set { m_Materials = value; } }
 	}
 }
