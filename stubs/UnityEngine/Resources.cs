@@ -11,7 +11,6 @@ namespace UnityEngine
 		readonly byte[] m_Bytes;
 		public TextAsset(string name, byte[] bytes) { this.name = name; m_Bytes = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -39,15 +38,8 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Object Load(string path, System.Type type)
-		{
-			Object o = Load(path);
-			return type.IsInstanceOfType(o) ? o : null;
-		}
-
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
 		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object asset) { }
 	}
 }
