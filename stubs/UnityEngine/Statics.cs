@@ -10,23 +10,16 @@ namespace UnityEngine
 		internal static readonly Stopwatch s_Clock = Stopwatch.StartNew();
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float fixedDeltaTime { get { return EngineLoop.FrameStep; } }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color color) { }
 	}
 
 	/// <summary>Kept in memory for the life of the process.</summary>
@@ -42,35 +35,26 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		/// <summary>This stand-in runs on Linux.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static string dataPath { get { return EngineLoop.AssetsPath; } }
-		public static string persistentDataPath { get { return EngineLoop.AssetsPath; } }
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		/// <summary>Every URL the game asked to open, in order.</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL " + url); }
 		public static void Quit() { EngineLoop.QuitRequested = true; }
-		public static void LoadLevel(string name) { }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 960;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public static class Input
@@ -80,16 +64,13 @@ namespace UnityEngine
 		/// <summary>The host presses a key for the next frame.</summary>
 		public static void PressKey(KeyCode key) { s_KeysDown.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
 		internal static void EndFrame() { s_KeysDown.Clear(); }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 }
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 }
 
 namespace UnityEngine
