@@ -43,8 +43,21 @@ public class DrawPageControl : BaseWnd
     /// </summary>
     [HideInInspector]
     public int m_NowDraw = 1;
-    // The banners by m_NowDraw value: 1 is priced in reputation, 2 in points, the rest are special banners.
-    public static class DrawKind { public const int SOUL_DRAW = 1, POINT_DRAW = 2, SPECIAL_DRAW = 3, SPECIAL_DRAW2 = 5, SPECIAL_DRAW3 = 6, SPECIAL_DRAW4 = 7; }
+
+    /// <summary>
+    /// The banners by m_NowDraw value: 1 is priced in reputation, 2 in points, the rest are special
+    /// banners.
+    /// </summary>
+    public static class DrawKind
+    {
+        public const int SOUL_DRAW = 1;
+        public const int POINT_DRAW = 2;
+        public const int SPECIAL_DRAW = 3;
+        public const int SPECIAL_DRAW2 = 5;
+        public const int SPECIAL_DRAW3 = 6;
+        public const int SPECIAL_DRAW4 = 7;
+    }
+
     /// <summary>
     /// Activity settings for banners 3, 5, 6 and 7. When it is null, SetDrawBtn hides both draw
     /// buttons and the ten-draw label uses the plain text (323).
