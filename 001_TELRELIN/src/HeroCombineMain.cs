@@ -69,16 +69,19 @@ public class HeroCombineMain : BaseWnd
 	/// </summary>
 	public override void Resume()
 	{
-		if (m_Instance == null) {
+		if (m_Instance == null)
+		{
 			HeroCombineMain Wnd = Create();
 			Wnd.m_NowType = m_NowType;
 			Wnd.m_Item = m_Item;
 			Wnd.Open();
 		}
-		else if (!m_CombineTitle.activeSelf) {
+		else if (!m_CombineTitle.activeSelf)
+		{
 			Open();
 		}
-		else {
+		else
+		{
 			MainScreenControll.g_Lock = false;
 		}
 	}
@@ -104,17 +107,21 @@ public class HeroCombineMain : BaseWnd
 
 		m_FoodMenu.SetActive(m_NowType == TYPE.COMBINE);
 		m_ItemSet.gameObject.SetActive(m_NowType == TYPE.ITEM);
-		if (m_NowType == TYPE.ITEM) {
+		if (m_NowType == TYPE.ITEM)
+		{
 			m_ItemSet.SetData(m_Item, false);
 			m_GetExp = 0L;
 			m_NeedMoney = 0L;
 		}
-		else {
+		else
+		{
 			// Exp and cost are worked out as HeroCombineSelect shows them.
 			m_GetExp = 0L;
-			for (int i = 0; i < m_FoodSets.Length; i++) {
+			for (int i = 0; i < m_FoodSets.Length; i++)
+			{
 				m_FoodSets[i].gameObject.SetActive(i < HeroCombineControl.m_Foods.Count);
-				if (i < HeroCombineControl.m_Foods.Count) {
+				if (i < HeroCombineControl.m_Foods.Count)
+				{
 					m_FoodSets[i].SetData(HeroCombineControl.m_Foods[i]);
 					m_GetExp += HeroCombineControl.m_Foods[i].GetCombineExp(Hero.type);
 				}
@@ -137,7 +144,8 @@ public class HeroCombineMain : BaseWnd
 
 	void IntoFood()
 	{
-		if (MainScreenControll.g_Lock) {
+		if (MainScreenControll.g_Lock)
+		{
 			return;
 		}
 		MainScreenControll.g_Lock = true;
@@ -155,13 +163,16 @@ public class HeroCombineMain : BaseWnd
 	/// </summary>
 	void CombineHero()
 	{
-		if (MainScreenControll.g_Lock) {
+		if (MainScreenControll.g_Lock)
+		{
 			return;
 		}
 		MainScreenControll.g_Lock = true;
 
-		if (m_NowType == TYPE.ITEM) {
-			if (m_Item == null || m_Item.Num <= 0) {
+		if (m_NowType == TYPE.ITEM)
+		{
+			if (m_Item == null || m_Item.Num <= 0)
+			{
 				MainScreenControll.g_Lock = false;
 				return;
 			}
@@ -170,16 +181,19 @@ public class HeroCombineMain : BaseWnd
 			protocol.ItemID = m_Item.UniqID;
 			NetworkTask.PostPacket(protocol, this);
 		}
-		else if (HeroCombineControl.m_Foods.Count == 0) {
+		else if (HeroCombineControl.m_Foods.Count == 0)
+		{
 			MainScreenControll.g_Lock = false;
 		}
-		else if (GData.PlayerParams.m_lMoney >= m_NeedMoney) {
+		else if (GData.PlayerParams.m_lMoney >= m_NeedMoney)
+		{
 			C2M_CombineHero protocol = new C2M_CombineHero();
 			protocol.Eater = HeroCombineControl.m_SelectHero.uniqID;
 			protocol.Foods = HeroCombineControl.m_Foods.Select(x => x.uniqID).ToArray();
 			NetworkTask.PostPacket(protocol, this);
 		}
-		else {
+		else
+		{
 			CommonAskWnd.CreateCommonAskWnd(string.Empty,
 											_GAMEDATA_<uint, _STRINGDATA_>.GetData(451).pString,
 											IsCancel, IsCancel);
@@ -191,7 +205,8 @@ public class HeroCombineMain : BaseWnd
 	/// </summary>
 	public void CombineHeroResponse(DB_HERO_DATA Hero, byte Lv)
 	{
-		if (m_NowType == TYPE.ITEM) {
+		if (m_NowType == TYPE.ITEM)
+		{
 			m_GetExp = Hero.exp - m_StartExp;
 			GData.PlayerParams.m_Items.TryGetValue(m_Item.UniqID, out m_Item);
 		}
@@ -208,7 +223,8 @@ public class HeroCombineMain : BaseWnd
 	IEnumerator ExpEffect(DB_HERO_DATA Hero, byte Lv)
 	{
 		float StartTime = Time.time;
-		while (Time.time - StartTime < m_ExpTime) {
+		while (Time.time - StartTime < m_ExpTime)
+		{
 			ShowExp(m_StartExp + (long)(m_GetExp * (Time.time - StartTime) / m_ExpTime), Hero.level);
 			yield return null;
 		}
@@ -220,12 +236,15 @@ public class HeroCombineMain : BaseWnd
 
 		// Books this hero opens at its new level but did not open at the old best level.
 		List<uint> ShowNewBooks = new List<uint>();
-		foreach (_VESTIGESDATA_ Book in GData.PlayerParams.GetHeroIsland(Hero.heroID)) {
-			if (!GData.PlayerParams.ChackOldHeroHavePointByLv(Book.id, Lv, Hero.heroID)) {
+		foreach (_VESTIGESDATA_ Book in GData.PlayerParams.GetHeroIsland(Hero.heroID))
+		{
+			if (!GData.PlayerParams.ChackOldHeroHavePointByLv(Book.id, Lv, Hero.heroID))
+			{
 				ShowNewBooks.Add(Book.id);
 			}
 		}
-		if (ShowNewBooks.Count > 0) {
+		if (ShowNewBooks.Count > 0)
+		{
 			CommonGet ShowItem = CommonGet.Create();
 			ShowItem.transform.parent = m_MainScreenControll.transform;
 			ShowItem.transform.localPosition = new Vector3(0, 0, -150);
@@ -241,7 +260,8 @@ public class HeroCombineMain : BaseWnd
 		Vector3 TitleMoveDis = new Vector3(-750f, 0f, 0f);
 		Vector3 MenuMoveDis = new Vector3(750f, 0f, 0f);
 		float StartTime = Time.time;
-		while (Time.time - StartTime < m_MoveSpeed) {
+		while (Time.time - StartTime < m_MoveSpeed)
+		{
 			float Factor = (Time.time - StartTime) / m_MoveSpeed;
 			m_CombineTitle.transform.position = m_CombineTitleStartPos + TitleMoveDis * (1.0f - Factor);
 			m_CombineMenu.transform.position = m_CombineMenuStartPos + MenuMoveDis * (1.0f - Factor);
@@ -257,7 +277,8 @@ public class HeroCombineMain : BaseWnd
 		Vector3 TitleMoveDis = new Vector3(-750f, 0f, 0f);
 		Vector3 MenuMoveDis = new Vector3(750f, 0f, 0f);
 		float StartTime = Time.time;
-		while (Time.time - StartTime < m_MoveSpeed) {
+		while (Time.time - StartTime < m_MoveSpeed)
+		{
 			float fFactor = (Time.time - StartTime) / m_MoveSpeed;
 			m_CombineTitle.transform.position = m_CombineTitleStartPos + TitleMoveDis * fFactor;
 			m_CombineMenu.transform.position = m_CombineMenuStartPos + MenuMoveDis * fFactor;
