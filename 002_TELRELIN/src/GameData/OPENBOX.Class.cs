@@ -60,6 +60,7 @@ namespace TELRELIN.GameData
         public static new void Load(List<Hashtable> Data_list)
         {      
             List<Hashtable> Data = Data_list;
+            OpenBoxList.Clear();
             // Rows with id 0 are skipped.
             _GAMEDATA_<UInt32, _OPENBOX_>.Load(Data, delegate(out UInt32 key)
             {
@@ -68,9 +69,6 @@ namespace TELRELIN.GameData
                     return false;
                 return true;
             });
-            // This runs after the base load has finished, so the entries added by the constructors
-            // during the load are removed.
-            OpenBoxList.Clear();
            
         }
 
