@@ -246,7 +246,7 @@ namespace TELRELIN.Tests
 			// No ticket held: one more try for points.
 			s.Reply(ProtocolID.C2M_WorldBossResume, new M2C_WorldBossResume { WorldBoss = new DB_WORLDBOSS_DATA { Times = 2, UpdateTime = DateTime.Now } });
 			s.Click(boss, "GoAttack");
-			Assert.Equal("Use  points for one more try? (Boss ticket held: 0)", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
+			Assert.Equal("One more try for a Boss ticket or points? (Boss ticket held: 0)", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
 			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
 			s.RunUntil(() => boss.m_Times.text == "Tries 1/3");
 			Assert.True(s.Received<C2M_WorldBossResume>().Single().UsePoint);
@@ -273,7 +273,7 @@ namespace TELRELIN.Tests
 
 			// A ticket held: the ticket pays.
 			s.Click(boss, "GoAttack");
-			Assert.Equal("Use Boss ticket for one more try? (Boss ticket held: 2)", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
+			Assert.Equal("One more try for a Boss ticket or points? (Boss ticket held: 2)", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
 			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
 			s.RunUntil(() => s.Received<C2M_WorldBossResume>().Length == 2);
 			C2M_WorldBossResume byTicket = s.Received<C2M_WorldBossResume>()[1];
