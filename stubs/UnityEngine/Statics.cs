@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
 		public static void DeleteKey(string key) { s_Values.Remove(key); }
-		public static void DeleteAll() { s_Values.Clear(); }
 		public static void Save()
 		{
 			if (s_File != null)
