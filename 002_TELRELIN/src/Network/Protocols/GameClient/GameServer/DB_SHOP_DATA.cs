@@ -14,7 +14,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		public DB_HERO_DATA GetHero = new DB_HERO_DATA();
 		// A row sells an item or a hero: the part it does not hold (id 0) is null, and is packed and written as an empty one.
 		private DB_ITEM_DATA ItemPart { get { return GetItem ?? new DB_ITEM_DATA(); } }
-		private DB_HERO_DATA HeroPart { get { return GetHero ?? new DB_HERO_DATA { heroID = 0 }; } }
+		private DB_HERO_DATA HeroPart { get { return GetHero ?? new DB_HERO_DATA(); } }
 		private void DropEmptyParts()
 		{
 			if(GetItem.ItemID == 0) GetItem = null;
