@@ -60,12 +60,10 @@ namespace TELRELIN.Tests
 			return list.m_Grid.GetComponentsInChildren<HeroSet>(true).First(h => h.m_HeroData != null && h.Center == new Vector3(column * 140.0f, row * -137.0f));
 		}
 
-		/// <summary>The item box at grid cell (column, row) of a list; its blocker starts hidden, as in the prefab (only gift and boss modes show it).</summary>
+		/// <summary>The item box at grid cell (column, row) of a list.</summary>
 		static ItemSet ItemBox(CommonList list, int column, int row)
 		{
-			ItemSet box = list.m_Grid.GetComponentsInChildren<ItemSet>(true).First(i => i.m_ItemData != null && i.Center == new Vector3(column * 140.0f, row * -137.0f));
-			if (box.m_NowMode == ItemSet.Mode.SELL) box.m_ItemBlocker.SetActive(false);
-			return box;
+			return list.m_Grid.GetComponentsInChildren<ItemSet>(true).First(i => i.m_ItemData != null && i.Center == new Vector3(column * 140.0f, row * -137.0f));
 		}
 
 		/// <summary>The one T under a window (GetComponentInChildren would give a placeholder a new one).</summary>

@@ -224,7 +224,7 @@ namespace TELRELIN.Tests
 			s.Reply(ProtocolID.C2M_GetDrawInfo, new M2C_GetDrawInfo { DrawHeroId = new[] { 1001, 1003 }, DrawHeroRank = new[] { 3, 5 } });
 			DrawInfoWndControl info = Open<DrawInfoWndControl>(s, msc, page, "GetDrawInfo");
 			Assert.Equal(4, s.Received<C2M_GetDrawInfo>().Single().DrawType);
-			Assert.Equal(new[] { "Aria", "Cleo" }, info.m_HeroCommonList.m_Grid.GetComponentsInChildren<HeroSet>().Select(h => h.m_HeroName.text).Where(n => n.Length > 0));
+			Assert.Equal(new[] { "Aria", "Cleo" }, info.m_HeroCommonList.m_Grid.GetComponentsInChildren<HeroSet>().Where(h => h.m_HeroName != null).Select(h => h.m_HeroName.text));
 		}
 
 		// The rules the jobs rest on.

@@ -15,8 +15,8 @@ public class CommonAskWnd : MonoBehaviour
 	public UILabel				m_TitleLabel		= null;
 	public UILabel				m_ContentLabel		= null;
 
-	public GameObject[]			m_Buttons			= new GameObject[3];
-	public UILabel[]			m_ButtonLabel		= new UILabel[3];
+	public GameObject[]			m_Buttons			= null;
+	public UILabel[]			m_ButtonLabel		= null;
 
 	public UILabel				m_PuzzleTitle		= null;
 	public PuzzleSet			m_PuzzleSet			= null;

@@ -10,7 +10,7 @@ public class DrawWndControl : BaseWnd
 	public GameObject m_Title;
 	public GameObject m_Menu;
 	
-	public GameObject[] m_ButtonList = new GameObject[6];	// Open reads 0..5
+	public GameObject[] m_ButtonList;
 	public UISprite m_RelationDrawBG;
 	public UISprite m_PointDrawBG;
 	public UISprite m_SpecialDrawBG;

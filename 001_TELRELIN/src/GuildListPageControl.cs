@@ -33,7 +33,7 @@ public class GuildListPageControl : BaseWnd
     public UILabel m_SortLabel;
     public UIInput m_SearchInput;
 
-    public UISprite[] m_SortTabs = new UISprite[3];
+    public UISprite[] m_SortTabs;
 
     /// <summary>
     /// Loads the prefab from Resources and records its GameObject as m_Instance, which Resume

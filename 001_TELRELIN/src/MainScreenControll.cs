@@ -40,7 +40,6 @@ public class MainScreenControll : MonoBehaviour
     /// </summary>
     public static MainScreenControll g_Instance = null;
 
-	[NonSerialized]
 	public MonthLoginControl m_MonthLoginControl;
 
     /// <summary>

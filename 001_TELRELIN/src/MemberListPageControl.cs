@@ -40,7 +40,7 @@ public class MemberListPageControl : BaseWnd
 	public GameObject m_SortBtn;
 	public UILabel m_SortLabel;
 	public GameObject m_ChangePageBtn;
-	public UISprite[] m_SortTabs = new UISprite[3];
+	public UISprite[] m_SortTabs;
 	public static string m_Path = "THSGUIEx/GuildWnd/MemberListPage";
 	public static MemberListPageControl Create ()
 	{

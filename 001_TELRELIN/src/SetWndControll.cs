@@ -18,7 +18,7 @@ public class SetWndControll : BaseWnd
     public GameObject m_Title;//标题
     public GameObject m_Menu;//菜单
 
-    public GameObject[] m_ButtonList = new GameObject[9];//按钮 (Open reads 0..8)
+    public GameObject[] m_ButtonList;
 
     public AdventurerBook m_AdventurerBook;
 

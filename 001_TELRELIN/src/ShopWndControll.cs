@@ -12,7 +12,7 @@ using TELRELIN.NetworkTasks;
 public class ShopWndControll : BaseWnd {
 	public GameObject m_TitleObj;
 	public GameObject m_MenuObj;
-	public List<GameObject> m_MenuList = new List<GameObject>( new GameObject[8] );	// Init reads 0..7
+	public List<GameObject> m_MenuList = new List<GameObject>();
 	private Vector3 m_TitleStartPos;
 
 	#region 實體化

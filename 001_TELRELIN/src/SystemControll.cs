@@ -21,8 +21,8 @@ public class SystemControll : BaseWnd
     /// Index i in m_SystemOn pairs with the same index in m_SystemOff, and both lookups in the
     /// click handlers rely on that pairing.
     /// </summary>
-    public UISprite[] m_SystemOn = new UISprite[8];         // 音效/音樂開關on
-    public UISprite[] m_SystemOff = new UISprite[8];        // 音效/音樂開關off 
+    public UISprite[] m_SystemOn = new UISprite[6];         // 音效/音樂開關on
+    public UISprite[] m_SystemOff = new UISprite[6];        // 音效/音樂開關off 
 
     /// <summary>
     /// Both buttons of a pair are renamed to the PlayerPrefs key here, because the click handlers

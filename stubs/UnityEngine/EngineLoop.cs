@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -287,14 +288,14 @@ namespace UnityEngine
 
 		/// <summary>
 		/// On a placeholder, a component's empty public fields of an engine object type get blank placeholders:
-		/// a child GameObject carrying the component the field wants.
+		/// a child GameObject carrying the component the field wants; those named in empty stay empty.
 		/// </summary>
-		internal static void FillPlaceholderFields(Component c, int depth)
+		internal static void FillPlaceholderFields(Component c, int depth, ICollection<string> empty = null)
 		{
 			if (depth >= PlaceholderDepthLimit) return;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (f.IsNotSerialized) continue; // [NonSerialized]: no part of the prefab, only the code sets it
+				if (f.IsNotSerialized || empty != null && empty.Contains(f.Name)) continue; // [NonSerialized]: no part of the prefab, only the code sets it
 				// An array or list the script sized itself (new GameObject[7], new List<GameObject>(new GameObject[8]))
 				// gets its empty slots filled.
 				Type slot = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
@@ -322,6 +323,10 @@ namespace UnityEngine
 				// prefab: the field points at the live one, or stays empty until the code sets it.
 				foreach (FieldInfo single in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					if (single.FieldType == type) return single.GetValue(null) is Object live && live ? live : null;
+				// A window that makes itself from its own prefab (a static Create) is no part of another's prefab: the
+				// field stays empty until the code sets it (a layout may point it at one that the prefab holds).
+				if (type.GetMethods(BindingFlags.Static | BindingFlags.Public).Any(m => m.ReturnType == type && m.GetParameters().Length == 0 && !m.IsSpecialName))
+					return null;
 
 				// Under a holder of its own, so that the code's parent.SetActive reaches no further than a prefab's would.
 				GameObject child = PlaceholderChild(PlaceholderChild(parent, name, depth), name, depth);

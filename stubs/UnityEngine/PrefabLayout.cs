@@ -1,11 +1,15 @@
 // Stand-in for the parts of a missing prefab that no field of its scripts points at (children found by their
 // position, the length of a slot array): a plain text file <path>.prefab under Assets/Resources, read when the
 // placeholder for <path> is made. A line each: a child path ("." for the root, "A/B" for a grandchild), a
-// script to put there, then field=value pairs; an array field's value is its length (its slots get
-// placeholders, each holding the array's script and no more: GetComponent on a slot finds only what the code
-// added to it), "@name" is what the field `name` of a script on the root holds, "position=x,y,z" is the child's
-// local position. "#" starts a comment line.
+// script to put there, then field=value pairs; an array or list field's value is its length (its slots get
+// placeholders, each holding the array's script, the scripts named after the length ("8,UnityEngine.BoxCollider")
+// and no more: GetComponent on a slot finds only what the code added to it), "@name" is what the field `name` of a script on the root holds, "./A/B" is the script of the
+// field's type on that child, "null" leaves the field empty, "x,y,z,w" is a vector (a property such as a panel's
+// clipRange takes its value the same way), "position=x,y,z" is the child's local position, "active=0" hides
+// the child. The script's other fields get placeholders after the line's values. "#" starts a comment line.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -21,25 +25,64 @@ namespace UnityEngine
 			foreach (string line in File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#'))
 			{
 				string[] parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-				GameObject go = prefab;
-				if (parts[0] != ".")
-					foreach (string name in parts[0].Split('/'))
-						go = go.transform.m_Children.Select(t => t.gameObject).FirstOrDefault(g => g.name == name) ?? EngineLoop.PlaceholderChild(go, name, go.m_PlaceholderDepth);
-				Component c = go.GetComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[1])).First(t => t != null));
+				GameObject go = Child(prefab, parts[0]);
+				Type type = Script(parts[1]);
+				bool placeholder = go.m_Placeholder;
+				go.m_Placeholder = false; // the line's values first, the placeholders after them
+				Component c = go.GetComponent(type) ?? go.AddComponent(type);
+				go.m_Placeholder = placeholder;
+				List<string> empty = new List<string>();
+				List<KeyValuePair<IList, Type[]>> slots = new List<KeyValuePair<IList, Type[]>>();
 				foreach (string pair in parts.Skip(2))
 				{
 					string key = pair.Substring(0, pair.IndexOf('=')), value = pair.Substring(key.Length + 1);
-					float[] v = key == "position" ? value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : null;
-					FieldInfo f = v == null ? c.GetType().GetField(key) : null;
-					if (v != null) go.transform.localPosition = new Vector3(v[0], v[1], v[2]);
-					else if (value[0] == '@') f.SetValue(c, prefab.m_Components.Select(x => x.GetType().GetField(value.Substring(1))?.GetValue(x)).First(o => o != null));
-					else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(value)));
-					else f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+					FieldInfo f = c.GetType().GetField(key);
+					PropertyInfo p = f == null ? c.GetType().GetProperty(key) : null;
+					Type t = f?.FieldType ?? p?.PropertyType;
+					object v;
+					if (key == "position") { go.transform.localPosition = (Vector3)Vector(typeof(Vector3), value); continue; }
+					if (key == "active") { go.SetActive(value != "0"); continue; }
+					if (value == "null") { empty.Add(key); continue; }
+					if (value[0] == '@') v = prefab.m_Components.Select(x => x.GetType().GetField(value.Substring(1))?.GetValue(x)).First(o => o != null);
+					else if (value.StartsWith("./")) v = Child(prefab, value.Substring(2)).GetComponent(t);
+					else if (typeof(IList).IsAssignableFrom(t))
+					{
+						string[] length = value.Split(',');
+						Array array = Array.CreateInstance(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0], int.Parse(length[0]));
+						v = t.IsArray ? array : Activator.CreateInstance(t, array);
+						slots.Add(new KeyValuePair<IList, Type[]>((IList)v, length.Skip(1).Select(Script).ToArray()));
+					}
+					else if (value.Contains(',')) v = Vector(t, value);
+					else v = Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
+					if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
 				}
-				EngineLoop.FillPlaceholderFields(c, go.m_PlaceholderDepth);
-				foreach (FieldInfo f in parts.Skip(2).Select(p => c.GetType().GetField(p.Substring(0, p.IndexOf('=')))).Where(f => f != null && f.FieldType.IsArray))
-					foreach (Object slot in (Object[])f.GetValue(c)) (slot as GameObject ?? ((Component)slot).gameObject).m_Placeholder = false;
+				EngineLoop.FillPlaceholderFields(c, go.m_PlaceholderDepth, empty);
+				foreach (KeyValuePair<IList, Type[]> field in slots)
+					foreach (GameObject slot in field.Key.Cast<Object>().Select(o => o as GameObject ?? ((Component)o).gameObject))
+					{
+						foreach (Type script in field.Value) slot.AddComponent(script);
+						slot.m_Placeholder = false;
+					}
 			}
+		}
+
+		static GameObject Child(GameObject prefab, string path)
+		{
+			GameObject go = prefab;
+			if (path != ".")
+				foreach (string name in path.Split('/'))
+					go = go.transform.m_Children.Select(t => t.gameObject).FirstOrDefault(g => g.name == name) ?? EngineLoop.PlaceholderChild(go, name, go.m_PlaceholderDepth);
+			return go;
+		}
+
+		static Type Script(string name)
+		{
+			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null);
+		}
+
+		static object Vector(Type type, string value)
+		{
+			return Activator.CreateInstance(type, value.Split(',').Select(x => (object)float.Parse(x, CultureInfo.InvariantCulture)).ToArray());
 		}
 	}
 }
