@@ -3,10 +3,11 @@
 // placeholder for <path> is made. A line each: a child path ("." for the root, "A/B" for a grandchild), a
 // script to put there, then field=value pairs; an array or list field's value is its length (its slots get
 // placeholders, each holding the array's script, the scripts named after the length ("8,UnityEngine.BoxCollider")
-// and no more: GetComponent on a slot finds only what the code added to it), "@name" is what the field `name` of a script on the root holds, "./A/B" is the script of the
-// field's type on that child, "null" leaves the field empty, "x,y,z,w" is a vector (a property such as a panel's
-// clipRange takes its value the same way), "position=x,y,z" is the child's local position, "active=0" hides
-// the child. The script's other fields get placeholders after the line's values. "#" starts a comment line.
+// and no more: GetComponent on a slot finds only what the code added to it), "@name" is what the field `name`
+// of a script on the root holds, "./A/B" is the script of the field's type on that child, "null" leaves the
+// field empty, "x,y,z,w" is a vector (a property such as a panel's clipRange takes its value the same way),
+// "position=x,y,z" is the child's local position, "active=0" hides the child. The script's other fields get
+// placeholders after the line's values. "#" starts a comment line.
 using System;
 using System.Collections;
 using System.Collections.Generic;
