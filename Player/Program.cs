@@ -2,9 +2,14 @@
 // create the scene's root GameObject carrying GameMainObject, and run frames until Application.Quit()
 // or the frame limit given on the command line (0 or none: no limit).
 // The player's touches come from standard input, one a line: a handler name is a tap on the button on screen
-// that sends it (the newest such one), and "type TEXT" types into the newest input field on screen; "#N " before
-// either picks the Nth of those on screen instead (Player lists them when there are several). Each waits
-// until the screen has offered it for half a second. What the screen shows is printed after each touch and at the end.
+// that sends it (the newest such one: a script with that method, or a UIButtonMessage sending it), "type TEXT"
+// types into the newest input field on screen ("type" alone empties it), "press" presses the newest object on
+// screen that takes a press and lets go, "press #A #B" moves the finger from it over the Ath and Bth of those
+// before letting go, "key NAME" presses a key for a frame; "#N " before a touch picks the Nth of those on screen
+// instead (Player lists them when there are several). Each waits until the screen has offered it for half a second.
+// The phone's side: "redirect TEXT" is the page the browser reached after a URL the game opened (Player prints
+// each URL), "facebook ID TOKEN" signs that user in to Facebook's log-in dialog.
+// What the screen shows is printed after each touch and at the end.
 // PlayerPrefs are kept in PlayerPrefs.json beside the Assets folder between starts, saved when the game ends.
 using System;
 using System.Collections.Concurrent;
@@ -28,11 +33,13 @@ namespace Player
 			new Thread(() => { for (string line; (line = Console.In.ReadLine()) != null;) touches.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 			new GameObject("GameMainObject").AddComponent<GameMainObject>();
-			int frames = 0, offered = 0;
+			int frames = 0, offered = 0, opened = 0;
 			while (!EngineLoop.QuitRequested && (maxFrames <= 0 || frames < maxFrames))
 			{
 				EngineLoop.RunFrame();
 				frames++;
+				for (; opened < TELRELIN.Platform.Phone.OpenedUrls.Count; opened++)
+					Console.WriteLine("The browser opens " + TELRELIN.Platform.Phone.OpenedUrls[opened]);
 				if (!touches.TryPeek(out string touch))
 					continue;
 				offered = touch.Length == 0 || Touch(touch, offered < 15) ? offered + 1 : 0;
@@ -57,22 +64,71 @@ namespace Player
 		/// <summary>Tells whether the screen offers the touch; unless only looking, makes it.</summary>
 		static bool Touch(string touch, bool look)
 		{
+			string[] words = touch.Split(' ');
+			if (look && (words[0] == "key" || words[0] == "redirect" || words[0] == "facebook")) return true;
+			if (words[0] == "key") Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+			if (words[0] == "redirect") TELRELIN.Platform.Phone.Redirect(touch.Substring(9));
+			if (words[0] == "facebook") FB.SignIn(words[1], words[2]);
+			if (words[0] == "key" || words[0] == "redirect" || words[0] == "facebook") return true;
+
 			int pick = 0;
 			if (touch.StartsWith("#") && touch.Contains(' '))
 			{
 				int.TryParse(touch.Substring(1, touch.IndexOf(' ') - 1), out pick);
 				touch = touch.Substring(touch.IndexOf(' ') + 1);
 			}
-			bool typing = touch.StartsWith("type ");
+			bool typing = touch == "type" || touch.StartsWith("type ");
+			bool pressing = touch == "press" || touch.StartsWith("press ");
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && mb.GetType().GetMethod(touch, flags, null, Type.EmptyTypes, null) != null).ToArray();
+			Type[] parameters = pressing ? new[] { typeof(bool) } : Type.EmptyTypes;
+			string method = pressing ? "OnPress" : touch;
+			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
+				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method)).ToArray();
 			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
-			if (target == null || look) return target != null;
+			MonoBehaviour[] over = pressing ? touch.Split(' ').Skip(1).Select(n => offers.ElementAtOrDefault(int.Parse(n.Substring(1)) - 1)).ToArray() : new MonoBehaviour[0];
+			if (target == null || over.Contains(null) || look) return target != null && !over.Contains(null);
 			if (offers.Length > 1)
-				Console.WriteLine((typing ? "type" : touch) + " is offered by: " + string.Join(", ", offers.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Texts(mb.GetComponentsInChildren<MonoBehaviour>()).Take(2))))));
-			if (typing) ((UIInput)target).text = touch.Substring(5);
-			else target.SendMessage(touch);
+				Console.WriteLine((typing ? "type" : touch.Split(' ')[0]) + " is offered by: " + string.Join(", ", offers.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Shown(mb))))));
+			if (typing) ((UIInput)target).text = touch.Length > 5 ? touch.Substring(5) : "";
+			else if (pressing) Press(target, over);
+			else target.SendMessage(target is UIButtonMessage ? "OnClick" : touch);
 			return true;
+		}
+
+		/// <summary>
+		/// A finger pressed on one object, moved over others and let go, as NGUI tells it: OnPress(true) to the pressed
+		/// object, OnDrag to it as the touch reaches each next object's point on screen, OnPress(false).
+		/// </summary>
+		static void Press(MonoBehaviour pressed, MonoBehaviour[] over)
+		{
+			UICamera.currentTouch = new UICamera.MouseOrTouch { pos = OnScreenAt(pressed) };
+			Input.mousePosition = UICamera.currentTouch.pos;
+			pressed.SendMessage("OnPress", true);
+			foreach (MonoBehaviour mb in over)
+			{
+				Vector2 delta = OnScreenAt(mb) - UICamera.currentTouch.pos;
+				UICamera.currentTouch.pos = OnScreenAt(mb);
+				UICamera.currentTouch.totalDelta = (Vector2)((Vector3)UICamera.currentTouch.totalDelta + delta);
+				Input.mousePosition = UICamera.currentTouch.pos;
+				pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+			}
+			pressed.SendMessage("OnPress", false);
+		}
+
+		/// <summary>Where the object is on screen, through the camera that draws it: the nearest one in the windows around it.</summary>
+		static Vector2 OnScreenAt(MonoBehaviour mb)
+		{
+			for (Transform t = mb.transform; t != null; t = t.parent)
+				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>())
+					if (camera.camera != null) return camera.camera.WorldToScreenPoint(mb.transform.position);
+			return Vector2.zero;
+		}
+
+		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>
+		static string[] Shown(MonoBehaviour mb)
+		{
+			string[] texts = Texts(mb.GetComponentsInChildren<MonoBehaviour>()).Take(2).ToArray();
+			return texts.Length > 0 ? texts : mb.GetComponentsInChildren<UISprite>().Select(s => s.spriteName).Where(n => !string.IsNullOrEmpty(n)).Take(1).ToArray();
 		}
 
 		static string[] Texts(MonoBehaviour[] scripts)

@@ -390,12 +390,12 @@ namespace TELRELIN.Tests
 				s.Frames(5);
 				Assert.Empty(s.Received<C2A_Login>());
 
-				FB.SetTestUser("42", "tok");
+				FB.SignIn("42", "tok");
 				s.Click(title, "onBundleAccountFaceBook");
 				s.WaitForMainScreen();
 				Assert.Equal("fb_42", s.Received<C2A_Login>().Single().pAccount);
 			}
-			finally { FB.SetTestUser(null, null); FB.Logout(); }
+			finally { FB.SignIn(null, null); FB.Logout(); }
 
 			using Session g = Session.Start(account: null);
 			ReplyHome(g);

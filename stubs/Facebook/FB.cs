@@ -1,5 +1,6 @@
 // Stand-in for the Facebook Unity SDK (FB, FBResult, Facebook.HttpMethod): Init answers at once; Login, API and Feed
-// answer with an error, since no one signs in here, unless a test has given the stand-in a user (FB.SetTestUser).
+// answer with an error, since no one signs in here by themselves, unless a user signed in to the log-in dialog
+// (FB.SignIn: a test's call, or the host's for its user's line).
 
 namespace Facebook
 {
@@ -25,8 +26,8 @@ public static class FB
 	public static bool IsLoggedIn { get { return AccessToken != ""; } }
 	public static string AccessToken { get; private set; } = "";
 
-	/// <summary>For tests only: the user that the next Login signs in, with the access token it gets.</summary>
-	public static void SetTestUser(string userId, string accessToken)
+	/// <summary>The user who signs in to the log-in dialog: the next Login signs them in, with this access token.</summary>
+	public static void SignIn(string userId, string accessToken)
 	{
 		s_UserId = userId;
 		s_UserToken = accessToken;

@@ -1,7 +1,8 @@
 // Stand-in for the phone side of TELRELIN.Native (the Android/iOS plugin): the store's billing, the browser for web
 // sign-ins, and the package's version name and store page. It answers the game as the plugin does, by UnitySendMessage:
 // the named method of the named object gets a string. The store answers unpaid: only a test's PayNextPurchase makes a
-// purchase go through; the browser records the URLs and answers only a test's Redirect.
+// purchase go through; the browser records the URLs and answers only the page a test or the host's user says it
+// reached (Redirect).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -98,7 +99,7 @@ namespace TELRELIN.Platform
 			s_Browsing = new string[] { objectName, method, key };
 		}
 
-		/// <summary>For tests only: the browser reached a page; when it holds the awaited key, the game gets it.</summary>
+		/// <summary>The browser reached a page (a test's call, or the host's for its user's line); when it holds the awaited key, the game gets it.</summary>
 		public static void Redirect(string received)
 		{
 			if (s_Browsing == null || !received.Contains(s_Browsing[2])) return;
