@@ -1,10 +1,11 @@
 // Stand-in for the parts of a missing prefab that no field of its scripts points at (children found by their
 // position, the length of a slot array): a plain text file <path>.prefab under Assets/Resources, read when the
-// placeholder for <path> is made. A line each: a child path ("." for the root, "A/B" for a grandchild), a
-// script to put there, then field=value pairs; an array or list field's value is its length (its slots get
-// placeholders, each holding the array's script, the scripts named after the length ("8,UnityEngine.BoxCollider")
-// and no more: GetComponent on a slot finds only what the code added to it), "@name" is what the field `name`
-// of a script on the root holds, "./A/B" is the script of the field's type on that child, "null" leaves the
+// placeholder for <path> is made. A line each: a child path ("." for the root, "A/B" for a grandchild, "A[2]" for
+// the third child named A, as the holders of an array field A's slots are), a script to put there, then
+// field=value pairs; an array or list field's value is its length (its slots get placeholders, each holding the
+// array's script, the scripts named after the length ("8,UnityEngine.BoxCollider") and no more: GetComponent on a
+// slot finds only what the code added to it), "@name" is what the field `name` of a script on the root holds,
+// "./A/B" is the script of the field's type on that child (a GameObject field: the child), "null" leaves the
 // field empty, "x,y,z,w" is a vector (a property such as a panel's clipRange takes its value the same way),
 // "position=x,y,z" is the child's local position, "active=0" hides the child. The script's other fields get
 // placeholders after the line's values. "#" starts a comment line.
@@ -45,7 +46,7 @@ namespace UnityEngine
 					if (key == "active") { go.SetActive(value != "0"); continue; }
 					if (value == "null") { empty.Add(key); continue; }
 					if (value[0] == '@') v = prefab.m_Components.Select(x => x.GetType().GetField(value.Substring(1))?.GetValue(x)).First(o => o != null);
-					else if (value.StartsWith("./")) v = Child(prefab, value.Substring(2)).GetComponent(t);
+					else if (value.StartsWith("./")) v = t == typeof(GameObject) ? Child(prefab, value.Substring(2)) : (object)Child(prefab, value.Substring(2)).GetComponent(t);
 					else if (typeof(IList).IsAssignableFrom(t))
 					{
 						string[] length = value.Split(',');
@@ -71,8 +72,12 @@ namespace UnityEngine
 		{
 			GameObject go = prefab;
 			if (path != ".")
-				foreach (string name in path.Split('/'))
-					go = go.transform.m_Children.Select(t => t.gameObject).FirstOrDefault(g => g.name == name) ?? EngineLoop.PlaceholderChild(go, name, go.m_PlaceholderDepth);
+				foreach (string part in path.Split('/'))
+				{
+					string name = part.Split('[')[0];
+					int n = name == part ? 0 : int.Parse(part.Substring(name.Length + 1).TrimEnd(']'));
+					go = go.transform.m_Children.Select(t => t.gameObject).Where(g => g.name == name).ElementAtOrDefault(n) ?? EngineLoop.PlaceholderChild(go, name, go.m_PlaceholderDepth);
+				}
 			return go;
 		}
 
