@@ -203,7 +203,7 @@ namespace TELRELIN.Tests
 			Assert.Equal((1L, 2L), (sent.Eater, sent.Foods.Single()));
 			Assert.Equal("LV.6", main.m_LevelLabel.text);
 			Assert.Equal((670f - 600f) / (840f - 600f), main.m_ExpBar.fillAmount, 3);
-			Assert.Equal(750, GData.PlayerParams.m_lMoney);
+			Assert.Equal((750L, "750"), (GData.PlayerParams.m_lMoney, msc.m_MainCystal.text));
 			Assert.False(GData.PlayerParams.m_Heros.ContainsKey(2));
 
 			// A training scroll from the item list, used on Aria.

@@ -1313,8 +1313,9 @@ namespace Oblefen.Tasks
                 ((HeroCombineMain)m_MainScreenControll.m_NowWnd).CombineHeroResponse(recvparam.Eater, lv);
             }
 
-            // Money is updated after the combine screen has already been refreshed.
+            // update money
             GData.PlayerParams.m_lMoney = recvparam.Money;
+            m_MainScreenControll.UpdatePlayer();
         }
 
         public void M2C_RankUpHero(M2C_RankUpHero recvparam)
