@@ -83,7 +83,7 @@ namespace Player
 			Type[] parameters = pressing ? new[] { typeof(bool) } : Type.EmptyTypes;
 			string method = pressing ? "OnPress" : touch;
 			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
-				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method)).ToArray();
+				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (!pressing || TakesTouches(mb))).ToArray();
 			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
 			MonoBehaviour[] over = pressing ? touch.Split(' ').Skip(1).Select(n => offers.ElementAtOrDefault(int.Parse(n.Substring(1)) - 1)).ToArray() : new MonoBehaviour[0];
 			if (target == null || over.Contains(null) || look) return target != null && !over.Contains(null);
@@ -97,7 +97,8 @@ namespace Player
 
 		/// <summary>
 		/// A finger pressed on one object, moved over others and let go, as NGUI tells it: OnPress(true) to the pressed
-		/// object, OnDrag to it as the touch reaches each next object's point on screen, OnPress(false).
+		/// object, OnDrag to it as the touch reaches each next object's point on screen, OnPress(false), and where the
+		/// finger never moved, OnClick.
 		/// </summary>
 		static void Press(MonoBehaviour pressed, MonoBehaviour[] over)
 		{
@@ -113,15 +114,30 @@ namespace Player
 				pressed.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 			}
 			pressed.SendMessage("OnPress", false);
+			if (over.Length == 0) pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>Where the object is on screen, through the camera that draws it: the nearest one in the windows around it.</summary>
+		/// <summary>Where the object is on screen, through the camera that draws it.</summary>
 		static Vector2 OnScreenAt(MonoBehaviour mb)
+		{
+			UICamera camera = CameraOf(mb);
+			return camera != null ? (Vector2)camera.camera.WorldToScreenPoint(mb.transform.position) : Vector2.zero;
+		}
+
+		/// <summary>The camera that draws the object: the nearest one in the windows around it.</summary>
+		static UICamera CameraOf(MonoBehaviour mb)
 		{
 			for (Transform t = mb.transform; t != null; t = t.parent)
 				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>())
-					if (camera.camera != null) return camera.camera.WorldToScreenPoint(mb.transform.position);
-			return Vector2.zero;
+					if (camera.camera != null) return camera;
+			return null;
+		}
+
+		/// <summary>Whether NGUI would hand the object a touch: its collider is on and the camera that draws it takes touches.</summary>
+		static bool TakesTouches(MonoBehaviour mb)
+		{
+			UICamera camera = CameraOf(mb);
+			return mb.collider != null && mb.collider.enabled && camera != null && camera.enabled;
 		}
 
 		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>
