@@ -128,7 +128,7 @@ namespace Player
 		static UICamera CameraOf(MonoBehaviour mb)
 		{
 			for (Transform t = mb.transform; t != null; t = t.parent)
-				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>())
+				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>(true))
 					if (camera.camera != null) return camera;
 			return null;
 		}
@@ -137,7 +137,7 @@ namespace Player
 		static bool TakesTouches(MonoBehaviour mb)
 		{
 			UICamera camera = CameraOf(mb);
-			return mb.collider != null && mb.collider.enabled && camera != null && camera.enabled;
+			return mb.collider != null && mb.collider.enabled && camera != null && camera.enabled && camera.gameObject.activeInHierarchy;
 		}
 
 		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>
