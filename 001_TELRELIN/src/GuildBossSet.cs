@@ -255,13 +255,13 @@ public class GuildBossSet : BaseWnd
     }
 
     /// <summary>
-    /// The boss is fought as the stage whose id is the member's boss level.
+    /// The boss is fought on its point of group 6000: 6000 plus the member's boss level.
     /// </summary>
     public void RequesetMateResponse(M2C_RequestMate Protocol)
     {
         GData.PlayerParams.SetStanger(Protocol);
         MateSelectControl MateSelectWnd = MateSelectControl.Create();
-        MateSelectWnd.m_PointID = GData.PlayerParams.m_Member.uBossLevel;
+        MateSelectWnd.m_PointID = 6000 + GData.PlayerParams.m_Member.uBossLevel;
 
         MateSelectWnd.gameObject.SetActive(false);
         MateSelectWnd.transform.parent = this.transform.parent;
