@@ -444,12 +444,8 @@ namespace TELRELIN.Tests
 		public void TermsPageDownAndUpInSeventySevenCharacters()
 		{
 			using Session s = Session.Start();
-			s.ToTitle();
-			AgreeControl agree = ((GameObject)Object.Instantiate(Resources.Load("THSGUIEx/TitleWnd/Agree"))).GetComponent<AgreeControl>();
-			string terms = string.Concat(Enumerable.Range(0, 200).Select(i => (char)('a' + i % 26)));
-			agree.m_AgreeC.text = terms;
-			agree.m_AgreeA.text = terms.Substring(0, 100);
-			agree.m_AgreeB.text = terms.Substring(100);
+			AgreeControl agree = s.ToTitle().GetComponentInChildren<AgreeControl>();
+			string terms = agree.m_AgreeC.text;
 			s.Frames(1);
 			Assert.Equal(terms.Substring(0, 77), agree.m_Agree1.text);
 
@@ -461,7 +457,7 @@ namespace TELRELIN.Tests
 			s.Click(agree, "Agree1Up");
 			Assert.Equal(terms.Substring(77, 77), agree.m_Agree1.text);
 			s.Click(agree, "Agree2Down");
-			Assert.Equal(terms.Substring(77, 77), agree.m_Agree2.text);
+			Assert.Equal((agree.m_AgreeA.text + agree.m_AgreeB.text).Substring(77, 77), agree.m_Agree2.text);
 		}
 
 		[Fact]

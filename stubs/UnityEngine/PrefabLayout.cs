@@ -8,7 +8,8 @@
 // the root holds, "./A/B" is the script of the field's type on that child (for a GameObject field the child
 // itself, "." the root), "null" leaves the field empty, "x,y,z,w" is a vector (a property such as a panel's
 // clipRange takes its value the same way), "position=x,y,z" is the child's local position, "active=0" hides the
-// child. The script's other fields get placeholders after the line's values. "#" starts a comment line.
+// child; a value may hold spaces (a word without "=" goes on with the value before it: "text=Read this first").
+// The script's other fields get placeholders after the line's values. "#" starts a comment line.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,7 +36,10 @@ namespace UnityEngine
 				go.m_Placeholder = placeholder;
 				List<string> empty = new List<string>();
 				List<KeyValuePair<IList, Type[]>> slots = new List<KeyValuePair<IList, Type[]>>();
-				foreach (string pair in parts.Skip(2))
+				List<string> pairs = new List<string>();
+				foreach (string word in parts.Skip(2))
+					if (word.Contains('=')) pairs.Add(word); else pairs[pairs.Count - 1] += " " + word;
+				foreach (string pair in pairs)
 				{
 					string key = pair.Substring(0, pair.IndexOf('=')), value = pair.Substring(key.Length + 1);
 					FieldInfo f = c.GetType().GetField(key);
