@@ -2,7 +2,8 @@
 // create the scene's root GameObject carrying GameMainObject, and run frames until Application.Quit()
 // or the frame limit given on the command line (0 or none: no limit).
 // The player's touches come from standard input, one a line: a handler name is a tap on the button on screen
-// that sends it (the newest such one: a script with that method, or a UIButtonMessage sending it), "type TEXT"
+// that sends it (the newest such one: a script with that method, or a UIButtonMessage sending it; none whose collider,
+// or message sending it, is off), "type TEXT"
 // types into the newest input field on screen ("type" alone empties it), "press" presses the newest object on
 // screen that takes a press and lets go, "press #A #B" moves the finger from it over the Ath and Bth of those
 // before letting go, "key NAME" presses a key for a frame; "#N " before a touch picks the Nth of those on screen
@@ -83,7 +84,7 @@ namespace Player
 			Type[] parameters = pressing ? new[] { typeof(bool) } : Type.EmptyTypes;
 			string method = pressing ? "OnPress" : touch;
 			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
-				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (!pressing || TakesTouches(mb))).ToArray();
+				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (pressing ? TakesTouches(mb) : !TurnedOff(mb, method))).ToArray();
 			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
 			MonoBehaviour[] over = pressing ? touch.Split(' ').Skip(1).Select(n => offers.ElementAtOrDefault(int.Parse(n.Substring(1)) - 1)).ToArray() : new MonoBehaviour[0];
 			if (target == null || over.Contains(null) || look) return target != null && !over.Contains(null);
@@ -138,6 +139,13 @@ namespace Player
 		{
 			UICamera camera = CameraOf(mb);
 			return mb.collider != null && mb.collider.enabled && camera != null && camera.enabled && camera.gameObject.activeInHierarchy;
+		}
+
+		/// <summary>Whether the screen has turned the button off: its collider, or its message that sends the handler.</summary>
+		static bool TurnedOff(MonoBehaviour mb, string method)
+		{
+			Collider collider = mb.GetComponent<Collider>();
+			return collider != null && !collider.enabled || mb.GetComponents<UIButtonMessage>().Any(m => !m.enabled && m.functionName == method);
 		}
 
 		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>
