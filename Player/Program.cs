@@ -82,13 +82,17 @@ namespace Player
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Type[] parameters = pressing ? new[] { typeof(bool) } : Type.EmptyTypes;
 			string method = pressing ? "OnPress" : touch;
-			MonoBehaviour[] offers = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
-				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (!pressing || TakesTouches(mb))).ToArray();
+			MonoBehaviour[] drawn = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
+				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (!pressing || TakesTouches(mb, false))).ToArray();
+			MonoBehaviour[] offers = drawn.Where(mb => !pressing || TakesTouches(mb, true)).ToArray();
 			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
-			MonoBehaviour[] over = pressing ? touch.Split(' ').Skip(1).Select(n => offers.ElementAtOrDefault(int.Parse(n.Substring(1)) - 1)).ToArray() : new MonoBehaviour[0];
+			// The finger moves over what is drawn there, whether or not its camera takes touches now (a tutorial's guided link).
+			MonoBehaviour[] over = pressing ? touch.Split(' ').Skip(1).Select(n => drawn.ElementAtOrDefault(int.Parse(n.Substring(1)) - 1)).ToArray() : new MonoBehaviour[0];
 			if (target == null || over.Contains(null) || look) return target != null && !over.Contains(null);
 			if (offers.Length > 1)
-				Console.WriteLine((typing ? "type" : touch.Split(' ')[0]) + " is offered by: " + string.Join(", ", offers.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Shown(mb))))));
+				Console.WriteLine((typing ? "type" : touch.Split(' ')[0]) + " is offered by: " + List(offers));
+			if (drawn.Length > offers.Length && over.Length > 0)
+				Console.WriteLine("the finger moves over: " + List(drawn));
 			if (typing) ((UIInput)target).text = touch.Length > 5 ? touch.Substring(5) : "";
 			else if (pressing) Press(target, over);
 			else target.SendMessage(target is UIButtonMessage ? "OnClick" : touch);
@@ -124,20 +128,29 @@ namespace Player
 			return camera != null ? (Vector2)camera.camera.WorldToScreenPoint(mb.transform.position) : Vector2.zero;
 		}
 
-		/// <summary>The camera that draws the object: the nearest one in the windows around it.</summary>
+		/// <summary>The camera that draws the object: the one a script on it or above it points at, else the nearest one in the windows around it.</summary>
 		static UICamera CameraOf(MonoBehaviour mb)
 		{
+			for (Transform t = mb.transform; t != null; t = t.parent)
+				foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
+					foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+						if (f.FieldType == typeof(UICamera) && f.GetValue(script) is UICamera held && held && held.camera != null) return held;
 			for (Transform t = mb.transform; t != null; t = t.parent)
 				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>(true))
 					if (camera.camera != null) return camera;
 			return null;
 		}
 
-		/// <summary>Whether NGUI would hand the object a touch: its collider is on and the camera that draws it takes touches.</summary>
-		static bool TakesTouches(MonoBehaviour mb)
+		/// <summary>Whether NGUI would hand the object a touch: its collider is on and the camera that draws it is shown and (touches) takes touches.</summary>
+		static bool TakesTouches(MonoBehaviour mb, bool touches)
 		{
 			UICamera camera = CameraOf(mb);
-			return mb.collider != null && mb.collider.enabled && camera != null && camera.enabled && camera.gameObject.activeInHierarchy;
+			return mb.collider != null && mb.collider.enabled && camera != null && (camera.enabled || !touches) && camera.gameObject.activeInHierarchy;
+		}
+
+		static string List(MonoBehaviour[] mbs)
+		{
+			return string.Join(", ", mbs.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Shown(mb)))));
 		}
 
 		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>

@@ -23,6 +23,7 @@ public class GameMainObject : MonoBehaviour
 		GData.m_CameraForeground = new GameObject("CameraForeground").AddComponent<Camera>();
 		GData.m_CameraBackground = new GameObject("CameraBackground").AddComponent<Camera>();
 		GData.m_CameraTalk = new GameObject("CameraTalk").AddComponent<CameraTalk>();
+		GData.m_CameraTalk.gameObject.AddComponent<Camera>();
 
 		m_TaskScheduler = new TaskScheduler(this);
 		m_TaskScheduler.Awake();

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UISpriteAnimation (with this game's Cut): steps its sprite through the atlas sprites named with
-// namePrefix; one that does not loop turns itself off at its last frame.
+// namePrefix; one that does not loop turns itself off at its last frame (at once where the art is missing).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,6 +48,7 @@ public class UISpriteAnimation : MonoBehaviour
 
 	void Update()
 	{
+		if (mSpriteNames.Count < 2 && !loop) enabled = false;
 		if (mSpriteNames.Count < 2 || framesPerSecond <= 0) return;
 		mDelta += Time.deltaTime;
 		float rate = 1f / framesPerSecond;
