@@ -149,6 +149,7 @@ namespace Player
 			return mb.collider != null && mb.collider.enabled && camera != null && (camera.enabled || !touches) && camera.gameObject.activeInHierarchy;
 		}
 
+		/// <summary>The objects numbered as a touch's #N picks them, each with its name and what the user sees of it.</summary>
 		static string List(MonoBehaviour[] mbs)
 		{
 			return string.Join(", ", mbs.Select((mb, i) => string.Join(" ", new[] { "#" + (i + 1), mb.name }.Concat(Shown(mb)))));
