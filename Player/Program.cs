@@ -129,24 +129,24 @@ namespace Player
 			return camera != null ? (Vector2)camera.camera.WorldToScreenPoint(mb.transform.position) : Vector2.zero;
 		}
 
-		/// <summary>The camera that draws the object: the one a script on it or above it points at, else the nearest one in the windows around it.</summary>
+		/// <summary>The camera that draws the object: the one a script on it or above it points at, else the nearest one in its window; null for the screen's own.</summary>
 		static UICamera CameraOf(MonoBehaviour mb)
 		{
 			for (Transform t = mb.transform; t != null; t = t.parent)
 				foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
 					foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 						if (f.FieldType == typeof(UICamera) && f.GetValue(script) is UICamera held && held && held.camera != null) return held;
-			for (Transform t = mb.transform; t != null; t = t.parent)
+			for (Transform t = mb.transform; t != null && t.parent != null; t = t.parent)
 				foreach (UICamera camera in t.GetComponentsInChildren<UICamera>(true))
 					if (camera.camera != null) return camera;
 			return null;
 		}
 
-		/// <summary>Whether NGUI would hand the object a touch: its collider is on and the camera that draws it is shown and (touches) takes touches.</summary>
+		/// <summary>Whether NGUI would hand the object a touch: its collider is on and the camera that draws it (the screen's, which always does, where its window has none) is shown and (touches) takes touches.</summary>
 		static bool TakesTouches(MonoBehaviour mb, bool touches)
 		{
 			UICamera camera = CameraOf(mb);
-			return mb.collider != null && mb.collider.enabled && camera != null && (camera.enabled || !touches) && camera.gameObject.activeInHierarchy;
+			return mb.collider != null && mb.collider.enabled && (camera == null || (camera.enabled || !touches) && camera.gameObject.activeInHierarchy);
 		}
 
 		/// <summary>The objects numbered as a touch's #N picks them, each with its name and what the user sees of it.</summary>

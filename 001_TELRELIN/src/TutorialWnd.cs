@@ -1906,11 +1906,12 @@ public class TutorialWnd : MonoBehaviour
         mainTask.M2C_CreateBattle(send);
         BattleWnd NowWnd2 = (BattleWnd)MainScreenControll.g_Instance.m_NowWnd;
         NowWnd2.m_MenuExit.SetActive(false);
-        // Waits for a winner and for effects to finish. The cast after || assumes the battle
-        // window is still current.
+        // Waits for a winner, for effects to finish and for the win screen to take its tap: between
+        // two waves the winner reads as won while no effect plays. The cast after || assumes the
+        // battle window is still current.
         while ((MainScreenControll.g_Instance.m_NowWnd is BattleWnd
             && ((BattleWnd)MainScreenControll.g_Instance.m_NowWnd).m_BattleAI.GetWinnder() == BattleAI.Winner.NONE)
-            || ((BattleWnd)MainScreenControll.g_Instance.m_NowWnd).HasEffect())
+            || ((BattleWnd)MainScreenControll.g_Instance.m_NowWnd).HasEffect() || !NowWnd2.m_LoseWinBGButton.enabled)
         {
             yield return null;
         }
