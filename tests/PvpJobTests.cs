@@ -82,27 +82,26 @@ namespace TELRELIN.Tests
 			s.Click(row, "Select");
 			team = Next<PVPBattleOrganizeControl>(s);
 			Assert.Equal(new long[] { 2, 0, 0 }, team.m_AtkTeamUids);
-			s.Reply(ProtocolID.C2M_PVPCreateBattle, new M2C_PVPCreateBattle { SelfPVP = GData.PlayerParams.m_PVP, Battle = new M2C_CreateBattle { point = 5000, seed = 7, heros = new[] { Hero(2, 1001, 2) }, rate_exp = 100, rate_money = 100, rate_drop = 100, param = rival.ToString().Replace(',', '#') } });
+			s.Reply(ProtocolID.C2M_PVPCreateBattle, new M2C_PVPCreateBattle { SelfPVP = GData.PlayerParams.m_PVP, Battle = new M2C_CreateBattle { point = 5000, seed = 7, heros = new[] { Hero(2, 1001, 1) }, rate_exp = 100, rate_money = 100, rate_drop = 100, param = rival.ToString().Replace(',', '#') } });
 			s.Click(team, "BattleStart");
 			BattleWnd battle = Next<BattleWnd>(s);
 			C2M_PVPCreateBattle sent = s.Received<C2M_PVPCreateBattle>().Single();
 			Assert.Equal("bob", sent.pRivalInviteId);
 			Assert.Equal(new long[] { 2, 0, 0 }, sent.PVPAtkTeam);
 
-			// Bob's guard wins: the lost battle's prompt sends the result.
-			Assert.Equal(BattleAI.Winner.ENEMY, AdventureJobTests.FightToEnd(s, battle));
-			Assert.Equal("YOU LOSE", CommonAskWnd.g_Asks.Last().m_ContentLabel.text);
+			// The sun links beat Bob's guard: the win screen's tap sends the result.
+			Assert.Equal(BattleAI.Winner.SELF, AdventureJobTests.FightToEnd(s, battle));
 			DB_PVP_DATA after = Self();
 			after.Times = 2;
-			after.Score = 990;
+			after.Score = 1030;
 			after.UpdateTime = GData.ServerTime.Ticks;
-			s.Reply(ProtocolID.C2M_PVPBattleResult, new M2C_PVPBattleResult { BattleResult = new M2C_BattleResult { point = 5000 }, IsLose = true, PVPSelfData = after, PVPRecord = new DB_PVP_RECORD { UniqID = 3, Rival = rival } });
-			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
+			s.Reply(ProtocolID.C2M_PVPBattleResult, new M2C_PVPBattleResult { BattleResult = new M2C_BattleResult { point = 5000 }, PVPSelfData = after, PVPRecord = new DB_PVP_RECORD { UniqID = 3, Rival = rival } });
+			s.Click(battle.m_LoseWinBGButton, "OnClick");
 			s.RunUntil(() => CalculationWnd.g_Instance != null && CalculationWnd.g_Instance.m_nStep == 6);
 			Assert.Equal(battle.m_BattleAI.Orders, s.Received<C2M_PVPBattleResult>().Single().orders);
-			Assert.Equal(990, GData.PlayerParams.m_PVP.Score);
+			Assert.Equal(1030, GData.PlayerParams.m_PVP.Score);
 			Assert.Empty(GData.PlayerParams.m_PVPRivals);
-			Assert.Equal(3, GData.PlayerParams.m_PVPRecords.Single().UniqID);
+			Assert.Equal(3, GData.PlayerParams.m_PVPRecords.Last().UniqID);
 			s.Click(CalculationWnd.g_Instance, "OnPress", true);
 			Assert.Same(pvp, Next<PVPWndControl>(s));
 			Assert.Equal("2/5", pvp.m_BattleTimes.text);

@@ -1418,7 +1418,7 @@ public class BattleWnd : BaseWnd
         // The seed is saved together with the orders, so LoadOrder rejects orders that belong to a
         // different battle.
         PlayerPrefs.SetInt("BattleSeed", m_CreateBattle.seed);
-        PlayerPrefs.SetString("BattleOrder", ProtocolBase.ArrayToString(m_BattleAI.Orders));
+        PlayerPrefs.SetString("BattleOrder", ProtocolBase.ArrayToString(m_BattleAI.Orders) + ",");
     }
 
     protected bool LoadOrder()
