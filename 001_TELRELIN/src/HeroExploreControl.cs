@@ -240,7 +240,7 @@ public class HeroExploreControl : BaseWnd
 			
 			int Tag = 1;
 			// Speed-up is offered only while time remains; a finished expedition takes no action
-			// here and leaves the lock held.
+			// here and lets go of the lock.
 			if(EndSpan.Ticks > 0)
 			{
 				if(GData.PlayerParams.IsHeroFull())
@@ -302,6 +302,8 @@ public class HeroExploreControl : BaseWnd
 						new CommonAskWnd.Func(AddCancel));
 				}
 			}
+			else
+				MainScreenControll.g_Lock = false;
 		}
 	}
 	
