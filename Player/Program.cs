@@ -2,8 +2,8 @@
 // create the scene's root GameObject carrying GameMainObject, and run frames until Application.Quit()
 // or the frame limit given on the command line (0 or none: no limit).
 // The player's touches come from standard input, one a line: a handler name is a tap on the button on screen
-// that sends it (the newest such one: a script with that method, or a UIButtonMessage sending it; none whose collider,
-// or message sending it, is off), "type TEXT"
+// that sends it (the newest such one: a script with that method, unless a button message of its own sends it that, or
+// a UIButtonMessage sending it; none whose collider, or message sending it, is off), "type TEXT"
 // types into the newest input field on screen ("type" alone empties it), "press" presses the newest object on
 // screen that takes a press and lets go, "press #A #B" moves the finger from it over the Ath and Bth of those
 // before letting go, "key NAME" presses a key for a frame; "#N " before a touch picks the Nth of those on screen
@@ -83,7 +83,7 @@ namespace Player
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Type[] parameters = pressing ? new[] { typeof(bool) } : Type.EmptyTypes;
 			string method = pressing ? "OnPress" : touch;
-			MonoBehaviour[] drawn = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null
+			MonoBehaviour[] drawn = OnScreen().Where(mb => typing ? mb is UIInput : mb.enabled && (mb.GetType().GetMethod(method, flags, null, parameters, null) != null && !SentByButton(mb, method)
 				|| mb is UIButtonMessage && ((UIButtonMessage)mb).functionName == method) && (pressing ? TakesTouches(mb, false) : !TurnedOff(mb, method))).ToArray();
 			MonoBehaviour[] offers = drawn.Where(mb => !pressing || TakesTouches(mb, true)).ToArray();
 			MonoBehaviour target = pick > 0 ? offers.ElementAtOrDefault(pick - 1) : offers.LastOrDefault();
@@ -160,6 +160,12 @@ namespace Player
 		{
 			Collider collider = mb.GetComponent<Collider>();
 			return collider != null && !collider.enabled || mb.GetComponents<UIButtonMessage>().Any(m => !m.enabled && m.functionName == method);
+		}
+
+		/// <summary>Whether a button message of the script's own, shown or not, sends the handler to it: then only that button reaches it.</summary>
+		static bool SentByButton(MonoBehaviour mb, string method)
+		{
+			return mb.GetComponentsInChildren<UIButtonMessage>(true).Any(m => m.functionName == method && (m.target != null ? m.target : m.gameObject) == mb.gameObject);
 		}
 
 		/// <summary>What the user sees of an offered object: its first texts, or where it has none, its sprite's name.</summary>
