@@ -310,6 +310,7 @@ public class AwardSet : MonoBehaviour
             m_Award2 = "hero";
         }
         // Parts of an empty slot are hidden so that no earlier award's icon stays visible.
+        m_AwardPic1.gameObject.SetActive(award1Set);
         if (!award1Set)
         {
             m_AwardPic1.gameObject.SetActive(false);
@@ -675,6 +676,7 @@ public class AwardSet : MonoBehaviour
             }
         }
 
+        m_AwardPic1.gameObject.SetActive(award1Set);
         if (!award1Set)
         {
             m_AwardPic1.gameObject.SetActive(false);
