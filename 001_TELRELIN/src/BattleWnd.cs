@@ -306,7 +306,7 @@ public class BattleWnd : BaseWnd
                         m_Adventurers[i].m_Puzzle.gameObject.SetActive( enablePuzzle );
                     }
                 }
-                else {
+                else if( m_Adventurers[i].m_Puzzle != null ) {
                     m_Adventurers[i].m_Puzzle.gameObject.SetActive( false );
                 }
                 // Type 0 or less means no rune icon.
@@ -930,11 +930,6 @@ public class BattleWnd : BaseWnd
                 break;
             }
 
-            if (attacker.m_SkillName != null)
-            {
-                StartCoroutine( attacker.ShowSkillName(ar.magicdata.pName) );
-            }
-
             while( count < Effects.Count )
             {
                 Effects[count].m_EffectData = data;
@@ -945,6 +940,11 @@ public class BattleWnd : BaseWnd
                 Effects[count].m_fEnableTime = Time.time + wait2;
                 count++;
             }
+        }
+
+        if (attacker.m_SkillName != null && ar != null && ar.magicdata != null)
+        {
+            StartCoroutine( attacker.ShowSkillName(ar.magicdata.pName) );
         }
 
         return ret;
