@@ -14,6 +14,7 @@ public class BonusLink : MonoBehaviour
 	public UISpriteAnimation m_CachedRuneMark;
 	public BattleWnd m_BattleWnd;
 	private bool m_Running;
+	private UISpriteAnimation m_RuneMark;
 	private List< UISprite > m_Runes = new List< UISprite >();
 	private List< UISprite > m_RuneBGs = new List< UISprite >();
 
@@ -187,7 +188,12 @@ public class BonusLink : MonoBehaviour
 				StartCoroutine( Run() );
 		}
 		else
+		{
+			m_Running = false;
+			if ( m_RuneMark != null )
+				Destroy( m_RuneMark.gameObject );
 			gameObject.SetActive( false );
+		}
 	}
 
 	public bool Running
@@ -232,6 +238,7 @@ public class BonusLink : MonoBehaviour
 				NGUITools.PlaySound( clip );
 			
 			UISpriteAnimation RuneMark = UnityEngine.Object.Instantiate( m_CachedRuneMark ) as UISpriteAnimation;
+			m_RuneMark = RuneMark;
 			RuneMark.transform.parent = transform;
 			RuneMark.gameObject.SetActive( true );
 			RuneMark.transform.localPosition = m_Runes[ i ].transform.localPosition + new Vector3( 0f, 0f, -1f );
