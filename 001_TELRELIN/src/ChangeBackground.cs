@@ -18,6 +18,9 @@ public class ChangeBackground : MonoBehaviour
 	{
 		for (int i = 0; i < m_Background.Count && i < m_StartBGSizeY.Count; ++i)
 		{
+			float Grown = m_Background[i].transform.localScale.y - m_StartBGSizeY[i];
+			Rect Inner = m_Background[i].CustomInner;
+			m_Background[i].CustomInner = new Rect(Inner.x, Inner.y, Inner.width, Inner.height - Grown);
 			m_Background[i].transform.localScale = new Vector3(m_Background[i].transform.localScale.x, 
 				m_StartBGSizeY[i], m_Background[i].transform.localScale.z);
 		}
