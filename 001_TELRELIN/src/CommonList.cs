@@ -96,7 +96,7 @@ public class CommonList : MonoBehaviour
             }
             // Centres the row of points on its parent: with 30 spacing and 5 pages the points span
             // 0..120, so the row shifts left by 60.
-            m_Page.transform.position += new Vector3(-(m_PageBtnSpacing / 2) * (m_PageBtnList.Count - 1), 0, 0);
+            m_Page.transform.localPosition += new Vector3(-(m_PageBtnSpacing / 2) * (m_PageBtnList.Count - 1), 0, 0);
         }
 
         m_DragList.m_DragFunc = Drag;
@@ -134,11 +134,11 @@ public class CommonList : MonoBehaviour
             }
             else
             {
-                if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -m_ListSpacing) - (m_ListSpacing * 0.5f))
+                if (m_ListPanel.gameObject.transform.localPosition.x <= (m_nNowPage * -m_ListSpacing) - (m_ListSpacing * 0.5f) && m_nNowPage < (MAX_PAGES - 1))
                 {
                     StartCoroutine(ListDrageEffect(new Vector3(((m_nNowPage + 1) * -m_ListSpacing), 0, 0), 1));
                 }
-                if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -m_ListSpacing) + (m_ListSpacing * 0.5f))
+                if (m_ListPanel.gameObject.transform.localPosition.x >= (m_nNowPage * -m_ListSpacing) + (m_ListSpacing * 0.5f) && m_nNowPage > 0)
                 {
                     StartCoroutine(ListDrageEffect(new Vector3(((m_nNowPage - 1) * -m_ListSpacing), 0, 0), -1));
                 }
@@ -172,16 +172,12 @@ public class CommonList : MonoBehaviour
             // the lower page.
             float minimal = Mathf.Abs((int)(NowPos / -m_ListSpacing) * -m_ListSpacing - NowPos);
             float maximal = Mathf.Abs(((int)(NowPos / -m_ListSpacing) + 1) * -m_ListSpacing - NowPos);
-            if (minimal <= maximal)
-            {
-                // The move count is relative to m_nNowPage because ListDrageEffect adds it to
-                // m_nNowPage.
-                StartCoroutine(ListDrageEffect(new Vector3((int)(NowPos / -m_ListSpacing) * -m_ListSpacing, 0, 0), (int)(NowPos / -m_ListSpacing) - this.m_nNowPage));
-            }
-            else
-            {
-                StartCoroutine(ListDrageEffect(new Vector3(((int)(NowPos / -m_ListSpacing) + 1) * -m_ListSpacing, 0, 0), ((int)(NowPos / -m_ListSpacing) + 1) - this.m_nNowPage));
-            }
+            int Page = (int)(NowPos / -m_ListSpacing) + (minimal <= maximal ? 0 : 1);
+            // A drag past the first or last page snaps back to it.
+            Page = Mathf.Max(0, Mathf.Min(Page, MAX_PAGES - 1));
+            // The move count is relative to m_nNowPage because ListDrageEffect adds it to
+            // m_nNowPage.
+            StartCoroutine(ListDrageEffect(new Vector3(Page * -m_ListSpacing, 0, 0), Page - this.m_nNowPage));
         }
     }
 
@@ -213,7 +209,7 @@ public class CommonList : MonoBehaviour
     public void PageBtnClick(int nPage)
     {
         // Accepts nPage == MAX_PAGES, one page beyond the last index.
-        if (nPage >= 0 && nPage <= MAX_PAGES)
+        if (nPage >= 0 && nPage <= MAX_PAGES && !m_IsMoving)
         {
             // Marks a button jump so ListDrageEffect neither animates the marker nor adds MovePage
             // again, since m_nNowPage is set right here.
@@ -223,8 +219,7 @@ public class CommonList : MonoBehaviour
                 m_PageMainBtn.transform.localPosition = new Vector3(nPage * m_PageBtnSpacing, 0, -5);
             }
             StartCoroutine(ListDrageEffect(new Vector3((int)(nPage * -m_ListSpacing), 0, 0), nPage - m_nNowPage));
-            // Set before the coroutine ends; if a move is already running, the coroutine returns
-            // at once and the panel stays where it was.
+            // Set before the coroutine ends; a click while a move is running is ignored above.
             m_nNowPage = nPage;
             checkPageBtn();
         }
