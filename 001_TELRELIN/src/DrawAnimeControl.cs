@@ -103,7 +103,7 @@ public class DrawAnimeControl : BaseWnd
         if (Heros.Count > 1)
         {
             m_HeroNumber = Heros.Count;
-            m_DetailList.LoadData(Heros.Count);
+            m_DetailList.LoadData(Heros.Count(h => h.HeroData != null));
 
             // This snapshot is taken before the book entries are added, so Except below yields
             // only the entries this draw unlocked.
