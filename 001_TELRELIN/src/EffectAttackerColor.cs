@@ -28,6 +28,8 @@ public class EffectAttackerColor : EffectBase
 
 	void OnDestroy()
 	{
+		if (!m_bStarted)
+			return;
 		m_Adventure.m_Animation.GetComponent<UISprite>().color = m_Target;
 	}
 }

@@ -38,6 +38,8 @@ public class EffectEarthQuake : EffectBase
 
     private void OnDestroy()
     {
+        if (!m_bStarted)
+            return;
         // The camera is reset to the origin, not to a saved position.
         GData.m_CameraBattle.transform.position = Vector3.zero;
         m_BattleWnd.m_Background.transform.position = m_Pos;
