@@ -146,12 +146,10 @@ public class EffectAttackerParticle : EffectBase
 	///////////////////////////////////////////////////////////////////////////////
 	public override void Interrupt()
 	{
-		// Nothing happens until the object has spawned, so an effect still waiting on its delay
-		// survives Interrupt.
+		// An effect still waiting on its delay is removed as well, so it never spawns its object.
 		if( m_GO != null ) {
 			Destroy( m_GO );
-			
-			Destroy(this);
 		}
+		Destroy(this);
 	}
 }
