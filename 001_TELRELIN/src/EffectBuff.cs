@@ -10,10 +10,12 @@ public class EffectBuff : EffectBase
 {
 	UISprite m_AtkIcon;
 	UISprite m_ArrowAtk;
+	bool m_AtkUp;
 	UILabel m_AtkRound;
 
 	UISprite m_DefIcon;
 	UISprite m_ArrowDef;
+	bool m_DefUp;
 	UILabel m_DefRound;
 
 	public HashSet<BattleAI.ActionResult> m_AttackResults = new HashSet<BattleAI.ActionResult>();
@@ -132,7 +134,7 @@ public class EffectBuff : EffectBase
 			{
 				if (go == null) continue;
 
-				go.renderer.sharedMaterial.color = new Color(1, 1, 1, 1 - time / 0.8f);
+				go.renderer.material.color = new Color(1, 1, 1, 1 - time / 0.8f);
 				bSuicide = false;
 			}
 		}
@@ -170,11 +172,13 @@ public class EffectBuff : EffectBase
 		if (m_AtkRound == null && ar.Atk != 0) m_AtkRound = (UILabel)Instantiate(m_BattleWnd.m_CachedBuffLabel);
 		else if (m_AtkRound != null && ar.Atk == 0) Destroy(m_AtkRound.gameObject);
 
-		// An arrow that already exists is kept when the sign flips, so a buff that goes from up to
-		// down keeps its first arrow sprite.
+		// An arrow that already exists is replaced when the sign flips, so a buff that goes from up
+		// to down shows the down arrow.
+		if (m_ArrowAtk != null && ar.Atk != 0 && (ar.Atk > 0) != m_AtkUp) { Destroy(m_ArrowAtk.gameObject); m_ArrowAtk = null; }
 		if (m_ArrowAtk == null && ar.Atk > 0) m_ArrowAtk = (UISprite)Instantiate(m_BattleWnd.m_CachedUpArrow);
 		else if (m_ArrowAtk == null && ar.Atk < 0) m_ArrowAtk = (UISprite)Instantiate(m_BattleWnd.m_CachedDownArrow);
 		else if (m_ArrowAtk != null && ar.Atk == 0) Destroy(m_ArrowAtk.gameObject);
+		if (ar.Atk != 0) m_AtkUp = ar.Atk > 0;
 
 		if (m_DefIcon == null && ar.Def != 0) m_DefIcon = (UISprite)Instantiate(m_BattleWnd.m_CachedDefIcon);
 		else if (m_DefIcon != null && ar.Def == 0) Destroy(m_DefIcon.gameObject);
@@ -182,9 +186,11 @@ public class EffectBuff : EffectBase
 		if (m_DefRound == null && ar.Def != 0) m_DefRound = (UILabel)Instantiate(m_BattleWnd.m_CachedBuffLabel);
 		else if (m_DefRound != null && ar.Def == 0) Destroy(m_DefRound.gameObject);
 
+		if (m_ArrowDef != null && ar.Def != 0 && (ar.Def > 0) != m_DefUp) { Destroy(m_ArrowDef.gameObject); m_ArrowDef = null; }
 		if (m_ArrowDef == null && ar.Def > 0) m_ArrowDef = (UISprite)Instantiate(m_BattleWnd.m_CachedUpArrow);
 		else if (m_ArrowDef == null && ar.Def < 0) m_ArrowDef = (UISprite)Instantiate(m_BattleWnd.m_CachedDownArrow);
 		else if (m_ArrowDef != null && ar.Def == 0) Destroy(m_ArrowDef.gameObject);
+		if (ar.Def != 0) m_DefUp = ar.Def > 0;
 
 		if (m_AtkIcon != null)
 		{

@@ -75,9 +75,23 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_Materials = new Material[] { new Material((Shader)null) };
+		Renderer m_MaterialOwner;
 
 		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new Material[] { value }; } }
 		public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
 		public Material[] materials { get { return m_Materials; } set { m_Materials = value; } }
+		/// <summary>As in Unity, the first use gives this renderer a copy of its shared material of its own.</summary>
+		public Material material
+		{
+			get
+			{
+				if (m_MaterialOwner != this)
+				{
+					m_Materials = new Material[] { new Material(sharedMaterial) };
+					m_MaterialOwner = this;
+				}
+				return m_Materials[0];
+			}
+		}
 	}
 }
