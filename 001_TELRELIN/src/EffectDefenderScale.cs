@@ -23,6 +23,7 @@ public class EffectDefenderScale : EffectBase
             EffectBuff buff = GetComponent<EffectBuff>();
             if (buff == null || !buff.m_AttackResults.Contains(m_Ar))
             {
+                m_To = m_Adventure.m_Animation.transform.parent.localScale;
                 Destroy(this);
                 return;
             }
