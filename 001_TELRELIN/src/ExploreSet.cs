@@ -259,6 +259,12 @@ public class ExploreSet : MonoBehaviour {
         // Detached so the new heroes and treasures are not counted with the destroyed ones.
         m_HeroTransform.DetachChildren();
         // The lists are not cleared here, so destroyed entries build up across calls.
+        // Tile sprites greyed by a locked map go back to their atlas material before the copies go.
+        foreach (UISprite spr in GetComponentsInChildren<UISprite>())
+        {
+            if (m_Mats.Contains(spr.material))
+                spr.material = null;
+        }
         foreach (Material mat in m_Mats)
         {
             Destroy(mat);
