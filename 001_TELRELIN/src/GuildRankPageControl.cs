@@ -78,8 +78,12 @@ public class GuildRankPageControl : BaseWnd
         uint OldRank = 0;
         M2C_DB_GUILD_DATA TheSame = null;
 
-        // Unlike UpdatePage, existing rows are not destroyed before the list is cleared, so this
-        // assumes Open runs on a page with no rows yet.
+        // As in UpdatePage, existing rows are destroyed before the list is cleared.
+        foreach (Transform Obj in m_Objs)
+        {
+            if (Obj != null)
+                Destroy(Obj.gameObject);
+        }
         m_Objs.Clear();
         GData.PlayerParams.m_GuildList.Sort(delegate(M2C_DB_GUILD_DATA x, M2C_DB_GUILD_DATA y) { return y.uBossPoint.CompareTo(x.uBossPoint); });
         foreach (M2C_DB_GUILD_DATA Data in GData.PlayerParams.m_GuildList)
