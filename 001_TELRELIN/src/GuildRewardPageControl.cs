@@ -107,8 +107,7 @@ public class GuildRewardPageControl : BaseWnd
         // Init must run before WndOpen, because the animation reads m_TitleStartPos and
         // m_MenuStartPos.
         Init();
-        // Load adds new cards to m_Shops on each call and never clears it, so a second Open adds a
-        // duplicate set.
+        // Load drops the cards of any earlier call from m_Shops before it adds new ones.
         Load();
         // Resets the list's drag position to the panel start so the first page is shown.
         m_CommonList.DragPanelRecordPos = m_CommonList.PanelStartPosition;
@@ -126,6 +125,9 @@ public class GuildRewardPageControl : BaseWnd
     #endregion
     public void Load()
     {
+        // LoadData below destroys the old cards, so only their entries are dropped here.
+        m_Shops.Clear();
+
         Dictionary<uint, TELRELIN.GameData._OPENBOX_> ShopList = TELRELIN.GameData._OPENBOX_.OpenBoxList;
         List<uint> ShopLtI = new List<uint>();
         foreach (KeyValuePair<uint, TELRELIN.GameData._OPENBOX_> _pair in ShopList)
