@@ -106,8 +106,9 @@ public class GuildStatusPageControl : BaseWnd
         m_LeaderName.text = GuildData.pMasterName;
         m_GuildIntro.text = GuildData.pIntroduction;
 
-        // Only switches to the Cancel button and never back. Refresh is the method that sets both
-        // states.
+        // Starts from the Apply button and switches to Cancel if the player applied to this guild.
+        m_ApplyButton.SetActive(true);
+        m_CancelButton.SetActive(false);
         foreach (M2C_DB_GUILDAPPLY_DATA ApplyData in GData.PlayerParams.m_MyApplyList)
         {
             if (ApplyData.lGid == m_GuildID)
