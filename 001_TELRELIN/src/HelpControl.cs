@@ -15,6 +15,7 @@ public class HelpControl : BaseWnd
 
   private Vector3 m_MainTitleStartPos;
   private Vector3 m_MainPanelStartPos;
+  private bool m_MainPanelStartSaved = false;
 
   //大標
   protected List<string> m_Helps = new List<string>();
@@ -66,7 +67,11 @@ public class HelpControl : BaseWnd
   public override void Open()
   {
     m_MainTitleLabel.text = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.GetData(702u).pString;
-    m_MainPanelStartPos = m_MainPanel.gameObject.transform.position;
+    if (!m_MainPanelStartSaved)
+    {
+      m_MainPanelStartPos = m_MainPanel.gameObject.transform.position;
+      m_MainPanelStartSaved = true;
+    }
 
     foreach (var rowData in TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._STRINGDATA_>.RangeData(801u, 1000u))
     {
