@@ -1150,7 +1150,7 @@ public class HeroDetail : BaseWnd
         par1.transform.parent = m_Star[0].transform.parent;
         par1.transform.localPosition = m_Star[0].transform.localPosition;
         NGUITools.SetLayer(par1, m_Star[0].layer);
-        GameObject par2 = Instantiate(GData.dataLoadManager.LoadObject("Data/par/par/par6000/6000s")) as GameObject;
+        GameObject par2 = Instantiate(GData.dataLoadManager.LoadObject("Data/par/par6000/6000s")) as GameObject;
         par2.transform.parent = m_Star[1].transform.parent;
         par2.transform.localPosition = m_Star[1].transform.localPosition;
         NGUITools.SetLayer(par2, m_Star[1].layer);
