@@ -495,6 +495,8 @@ public class HeroExploreSelect : BaseWnd
 		{
 			for(int I = 0 ; I < OrderHeros.Count ; I++)
 			{
+				int SelectIndex = m_SelectHeros.FindIndex(h => h.uniqID == OrderHeros[I].uniqID);
+				m_Heros[I].SetSelect(SelectIndex >= 0 , SelectIndex + 1);
 				//如果enabled==true说明该Hero位于CommonList中
 				if(m_Heros[I].enabled)
 					m_Heros[I].SetData(OrderHeros[I]);
