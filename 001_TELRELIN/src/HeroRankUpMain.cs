@@ -500,6 +500,7 @@ public class HeroRankUpMain : BaseWnd
             Record.AwardType = 13;
             Record.Count = 1;
             Record.UpdateTime = GData.ServerTime.Ticks;
+            GData.PlayerParams.m_AwardRecords[(byte)13] = Record;
         }
 		if (Hero.HeroData != null) {
 			// A table scale of exactly 1 uses a fixed 1.3 portrait scale in the celebration view.
