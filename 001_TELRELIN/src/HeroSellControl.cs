@@ -79,6 +79,7 @@ public class HeroSellControl : BaseWnd
 	public override void Open()
 	{
 		Init();
+		m_SelectHeros.Clear();
 		Load();
 		CalData();
 		SetEnterSprite();
