@@ -87,6 +87,7 @@ using UnityEngine;
             CopyData.m_BlockerLabel = this.m_BlockerLabel;
             CopyData.m_ClickFunc = this.m_ClickFunc;
             CopyData.m_DragFunc = this.m_DragFunc;
+            CopyData.m_ReleaseFunc = this.m_ReleaseFunc;
             CopyData.m_PressFunc = this.m_PressFunc;
             CopyData.m_PressWaitTime = this.m_PressWaitTime;
             CopyData.m_FilterFunc = this.m_FilterFunc;
@@ -247,8 +248,8 @@ using UnityEngine;
             {
 		        m_ReleaseFunc();
                 StopAllCoroutines();
-                m_IsDetail = false;
             }
+            m_IsDetail = false;
         }
 
         /// <summary>
@@ -257,6 +258,10 @@ using UnityEngine;
         /// </summary>
         private IEnumerator OnPress( bool IsPress )
         {
+            if( !IsPress )
+            {
+                StopAllCoroutines();
+            }
             if( m_PressFunc != null && IsPress && enabled )
             {
                 // Real time is used, so a paused timeScale does not stop the wait.
