@@ -56,7 +56,8 @@ public class MateSelectControl : BaseWnd
         if (m_Instance == null)
         {
             MateSelectControl _Wnd = MateSelectControl.Create();
-            // m_NowType is not copied to the new window.
+            // The selection state is copied to the new window.
+            _Wnd.m_NowType = m_NowType;
             _Wnd.m_MapID = m_MapID;
             _Wnd.m_PointID = m_PointID;
             _Wnd.Open();
