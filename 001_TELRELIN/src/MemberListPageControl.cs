@@ -89,7 +89,15 @@ public class MemberListPageControl : BaseWnd
 	{
 		// Opening always returns to the member list, whatever mode was active before.
 		m_NowMode= Mode.MEMBER;
+		m_SortBtn.gameObject.SetActive(true);
+		m_TitleName.text = _GAMEDATA_<uint,_STRINGDATA_>.GetData(1254).pString;
+		m_PageButtonName.text=_GAMEDATA_<uint,_STRINGDATA_>.GetData(1248).pString;
 		int i=0;
+		for(int j=1;j<m_Objs.Count;j++)
+		{
+			if(m_Objs[j] !=null)
+				Destroy(m_Objs[j].gameObject);
+		}
 		m_Objs.Clear();
 		m_MemberCount.text = _GAMEDATA_<uint,_STRINGDATA_>.GetData(1259).pString+GData.PlayerParams.m_MemberList.Count;
 		m_SortLabel.text = _GAMEDATA_<uint,_STRINGDATA_>.GetData(1292).pString;
