@@ -224,7 +224,7 @@ public class NowLoading : MonoBehaviour
             TitleControll.m_ConnectionData = SelectConnectionData();
             Debug.Log("SelectConnectionData_Final");
 
-            if (TitleControll.m_ConnectionData.IsServerOpen())
+            if (TitleControll.m_ConnectionData == null || TitleControll.m_ConnectionData.IsServerOpen())
             {
                 Debug.Log("ServerOpenChickOpen");
                 gameObject.SetActive(false);
