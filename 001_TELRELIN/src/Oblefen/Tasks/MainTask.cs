@@ -455,8 +455,7 @@ namespace Oblefen.Tasks
             // Rivals are cleared so that a fresh list must be fetched after every match.
             GData.PlayerParams.m_PVPRivals.Clear();
             GData.PlayerParams.m_PVP = protocolRecv.PVPSelfData;
-            // On a win the record is added once more at line 417 and m_PVP is set again, so a won
-            // match adds two entries to m_PVPRecords.
+            // On a win m_PVP is set again below.
             GData.PlayerParams.m_PVPRecords.Add(protocolRecv.PVPRecord);
 
             if (protocolRecv.IsLose)
@@ -479,11 +478,6 @@ namespace Oblefen.Tasks
                 if (protocolRecv.BattleResult.resources != null)
                 {
                     GData.PlayerParams.LoadResources(protocolRecv.BattleResult.resources);
-                }
-
-                if (protocolRecv.PVPRecord != null)
-                {
-                    GData.PlayerParams.m_PVPRecords.Add(protocolRecv.PVPRecord);
                 }
 
                 if (protocolRecv.PVPSelfData != null)
@@ -623,6 +617,7 @@ namespace Oblefen.Tasks
 
             // 當前卡號已經通過，且已經通關，而且對方已經沒有紀錄時，解除與該格子的連線
             if (recvparam.point >= 7000 && recvparam.point <= 7999 && 
+                this.m_MainScreenControll.m_NowWnd is BattleWnd &&
                 ((BattleWnd)this.m_MainScreenControll.m_NowWnd).m_BattleAI.GetWinnder() == BattleAI.Winner.Own && 
                 recvparam.PointData.uOpen == 0 && 
                 recvparam.LimitPointData.LimitPointRecords.Length == 0)
