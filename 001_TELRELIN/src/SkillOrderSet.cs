@@ -172,7 +172,7 @@ public class SkillOrderSet : MonoBehaviour
 			if(runestack[bi] != m_BattleWnd.m_BattleAI.GetBonusLink()[bi])
 				break;
 		}
-		if(bi > 0 && bi < m_BattleWnd.m_BattleAI.GetBonusLink().Length){
+		if(bi > 0 && bi == runestack.Count && bi < m_BattleWnd.m_BattleAI.GetBonusLink().Length){
 			ret.Add((int)m_BattleWnd.m_BattleAI.GetBonusLink()[bi]);
 		}
 		return ret;
