@@ -168,7 +168,7 @@ namespace TELRELIN.Data
         /// <summary>
         /// Positive amounts first fill up to the level cap, and the overflow goes to reserve
         /// energy. Negative amounts come out of reserve first. The timestamp is then shifted by the
-        /// full `lAdd` through AddResource.
+        /// remaining `lRealAdd` through AddResource.
         /// </summary>
         public void AddEnergy(long lAdd)
         {
@@ -198,19 +198,20 @@ namespace TELRELIN.Data
             }
 
             // Spending makes reserve energy go negative when it is short. `lRealAdd` then holds
-            // the shortfall, for example reserve 3 minus 5 gives -2.
+            // the shortfall, for example reserve 3 minus 5 gives -2, and reserve returns to 0.
             if (lAdd < 0)   // 减去体力时优先扣除备用体力
             {
                 m_ExtraEnergy += lAdd;
                 if (m_ExtraEnergy < 0)  // 如果备用体力不足扣除需要在动能体力进行加法过程中扣除
                 {
                     lRealAdd = m_ExtraEnergy;
+                    m_ExtraEnergy = 0;
                 }
                 else
                     lRealAdd = 0;
             }
 
-            m_fEnergy = AddResource(m_fEnergy, lAdd, 12, GetEnergyLimit());
+            m_fEnergy = AddResource(m_fEnergy, lRealAdd, 12, GetEnergyLimit());
 
         }
 
@@ -1115,8 +1116,8 @@ namespace TELRELIN.Data
         }
 
         /// <summary>
-        /// Only groups 10001 and above count, and each group is listed once. The keys of `m_Map`
-        /// are group ids, but they are looked up here as point ids.
+        /// Only groups 10001 and above count, and each group is listed once. The values of `m_Map`
+        /// are point ids, and they are looked up here as point ids.
         /// </summary>
         public List<_VESTIGESDATA_> GetStoryIsland()
         {
@@ -1124,7 +1125,7 @@ namespace TELRELIN.Data
             List<uint> GroupID = new List<uint>();
             foreach (var Book in m_Map)
             {
-                _POINTDATA_ data = _GAMEDATA_<uint, _POINTDATA_>.GetData(Book.Key);
+                _POINTDATA_ data = _GAMEDATA_<uint, _POINTDATA_>.GetData(Book.Value);
                 if (data != null)
                 {
                     _VESTIGESDATA_ Island = _GAMEDATA_<uint, _VESTIGESDATA_>.GetData(data.uGroup);
