@@ -34,6 +34,7 @@ public class TeamSelectControl : BaseWnd {
 	public float m_MarqueeSpeed = 0.5f;
 	private Vector3 m_MainPecStartPos;
 	private Vector3 m_MatePecStartPos;
+	private bool m_PecStartSaved = false;
 
 	public uint m_PointID;
 	public _POINTDATA_.Type m_NowType;
@@ -60,6 +61,7 @@ public class TeamSelectControl : BaseWnd {
 		if (m_Instance == null) {
 			TeamSelectControl CreateWnd = Create();
 			CreateWnd.m_PointID = m_PointID;
+			CreateWnd.m_NowType = m_NowType;
 			CreateWnd.m_MateID = m_MateID;
 			CreateWnd.m_MateHero = m_MateHero;
 			CreateWnd.m_IsFriend = m_IsFriend;
@@ -92,8 +94,11 @@ public class TeamSelectControl : BaseWnd {
 			
 		// Saved before any marquee moves the labels, so Reset and TextRunEffect can snap them back
 		// to this spot.
-		m_MainPecStartPos = m_TeamPeculiarityExplain.gameObject.transform.localPosition;
-		m_MatePecStartPos = m_TeamMatePeculiarityExplain.gameObject.transform.localPosition;
+		if (!m_PecStartSaved) {
+			m_MainPecStartPos = m_TeamPeculiarityExplain.gameObject.transform.localPosition;
+			m_MatePecStartPos = m_TeamMatePeculiarityExplain.gameObject.transform.localPosition;
+			m_PecStartSaved = true;
+		}
 		
 		Init();
 		Load();
