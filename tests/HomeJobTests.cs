@@ -334,6 +334,19 @@ namespace TELRELIN.Tests
 		}
 
 		[Fact]
+		public void BindingGoogleWithoutAUserIdTakesTheLoadingAway()
+		{
+			using Session s = Session.Start();
+			ReplyHome(s);
+			SignInAnswers(s, "oauth2/v1/userinfo", "{}");
+			MainScreenControll main = ToSettings(s);
+			s.Click(main.m_NowWnd, "GoogleAccountLock");
+			s.Click(CommonAskWnd.g_Asks.Last(), "EnterClick");
+			TELRELIN.Platform.Phone.Redirect("access_token=G1&token_type=Bearer");
+			s.RunUntil(() => NowLoading.g_Instance == null, 3);
+		}
+
+		[Fact]
 		public void ReportOpensAMailToSupport()
 		{
 			using Session s = Session.Start();

@@ -275,7 +275,10 @@ public class SetWndControll : BaseWnd
         JObject o = JObject.Parse(www.text);
         JToken jt_id = null;
         if (o.TryGetValue("id", out jt_id) == false)
+        {
+            NowLoading.DestroyNowLoading();
             yield break;
+        }
 
 
         C2M_AccountLock protocol = new C2M_AccountLock();
@@ -301,7 +304,10 @@ public class SetWndControll : BaseWnd
         JObject o = JObject.Parse(www.text);
         JToken jt_id = null;
         if (o.TryGetValue("id", out jt_id) == false)
+        {
+            NowLoading.DestroyNowLoading();
             yield break;
+        }
 
         C2M_AccountLock protocol = new C2M_AccountLock();
         protocol.cLockType = 2;

@@ -362,7 +362,10 @@ public class TitleControll : MonoBehaviour {
 		JObject o = JObject.Parse(www.text);
 		JToken jt = null;
 		if (!o.TryGetValue("id", out jt))
+		{
+			NowLoading.DestroyNowLoading();
 			yield break;
+		}
 		
 		GData.g_pAccount = "gl_" + jt.ToString();
 		TouchClick();
@@ -615,7 +618,7 @@ public class TitleControll : MonoBehaviour {
         string deviceUniqueID = SystemInfo.deviceUniqueIdentifier;
         string checkString = m_1758FACID + pAccount + pPasswd + m_1758USERIPDEFAULT + nowTime + deviceUniqueID + m_1758KEY;
         string checkHash = GetSHA256Hash(checkString);
-        string httpSend = string.Format("{0}?facid={1}&accountid={2}&accountpwd={3}&userip={4}&timestamp={5}&extradata={6}&hash={7}", m_1758JOINAPI, m_1758FACID, pAccount, pPasswd, m_1758USERIPDEFAULT, nowTime, deviceUniqueID, checkHash);
+        string httpSend = string.Format("{0}?facid={1}&accountid={2}&accountpwd={3}&userip={4}&timestamp={5}&extradata={6}&hash={7}", m_1758JOINAPI, m_1758FACID, WWW.EscapeURL(pAccount), WWW.EscapeURL(pPasswd), m_1758USERIPDEFAULT, nowTime, deviceUniqueID, checkHash);
 
         WWW http = new WWW(httpSend);
         yield return http;
@@ -691,7 +694,7 @@ public class TitleControll : MonoBehaviour {
         string checkHash = GetSHA256Hash(checkString);
 
         string httpSend = string.Format("{0}?facid={1}&accountid={2}&accountpwd={3}&userip={4}&timestamp={5}&extradata={6}&hash={7}", m_1758LOGINAPI, m_1758FACID,
-           pAccount, pPasswd, m_1758USERIPDEFAULT, nowTime, deviceUniqueID, checkHash);
+           WWW.EscapeURL(pAccount), WWW.EscapeURL(pPasswd), m_1758USERIPDEFAULT, nowTime, deviceUniqueID, checkHash);
 
         WWW http = new WWW(httpSend);
         yield return http;
@@ -751,7 +754,7 @@ public class TitleControll : MonoBehaviour {
         string nowTime = getUnixTimeStamp().ToString();
         string checkString = m_1758FACID + pOtp + pPasswd + m_1758USERIPDEFAULT + nowTime + m_1758KEY;
         string checkHash = GetSHA256Hash(checkString);
-        string httpSend = string.Format("{0}?facid={1}&otp={2}&newpassword={3}&userip={4}&timestamp={5}&hash={6}", m_1758CHANGEPASSWDAPI, m_1758FACID, pOtp, pPasswd, m_1758USERIPDEFAULT, nowTime, checkHash);
+        string httpSend = string.Format("{0}?facid={1}&otp={2}&newpassword={3}&userip={4}&timestamp={5}&hash={6}", m_1758CHANGEPASSWDAPI, m_1758FACID, pOtp, WWW.EscapeURL(pPasswd), m_1758USERIPDEFAULT, nowTime, checkHash);
 
         WWW http = new WWW(httpSend);
         yield return http;

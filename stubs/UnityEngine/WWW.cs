@@ -95,6 +95,7 @@ namespace UnityEngine
 
 		public void Dispose() { m_Cancel.Cancel(); }
 
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
 		/// <summary>Answers from Caching when url and version were downloaded before; the crc is not checked.</summary>
