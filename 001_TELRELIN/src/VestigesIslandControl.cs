@@ -41,8 +41,8 @@ public class VestigesIslandControl : BaseWnd {
 	public override void Resume() {
 		if (m_Instance == null) {
 			VestigesIslandControl CreateWnd = Create();
-			// This copies m_Instance, which is null in this branch, over the value set by Create.
-			CreateWnd.m_Instance = m_Instance;
+			// This keeps the new window's instance so later calls reuse it.
+			m_Instance = CreateWnd.m_Instance;
 			CreateWnd.m_Type = m_Type;
 			CreateWnd.Open();
 		} else if (m_Instance != null && (!m_Instance.activeSelf || !m_IslandTitle.activeSelf)) {
