@@ -195,6 +195,16 @@ namespace TELRELIN.Tests
 		}
 
 		[Fact]
+		public void ActivityMapShowsTheWorldBossOnceWhenAnActivityAlsoTargetsIt()
+		{
+			using Session s = Session.Start();
+			VestigesMapControll map = ToActivities(s, Self(), null,
+				new DB_ACTIVITY_DATA { id = 9, type = 4, target = 40001, StartTime = DateTime.Now.AddHours(-1), EndTime = DateTime.Now.AddHours(1) },
+				new DB_ACTIVITY_DATA { id = 10, type = 1, target = 4000, StartTime = DateTime.Now.AddHours(-1), EndTime = DateTime.Now.AddHours(1) });
+			Assert.Single(map.m_MapGrid.GetComponentsInChildren<MapSet>(), m => m.m_VesData.id == 4000);
+		}
+
+		[Fact]
 		public void WorldBossUpdateRankAndAward()
 		{
 			using Session s = Session.Start();

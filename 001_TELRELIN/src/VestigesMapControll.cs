@@ -218,8 +218,8 @@ public class VestigesMapControll : BaseWnd
     {
         m_MapLabel.text = _VESTIGESDATA_.GetData(1001).pVestigesName;
         // Sorted by the map data's ID comparer, so the list order follows map ID and not the order
-        // activities arrive in. Add throws on a key already present; only the first loop guards
-        // with ContainsKey.
+        // activities arrive in. Add throws on a key already present, so every section guards with
+        // ContainsKey.
         SortedList<_VESTIGESDATA_, DB_ACTIVITY_DATA> sortActivities =new SortedList<_VESTIGESDATA_, DB_ACTIVITY_DATA>(new _VESTIGESDATA_.IDComparer());
         foreach (DB_ACTIVITY_DATA Activity in GData.PlayerParams.m_Activities)
         {
@@ -240,20 +240,18 @@ public class VestigesMapControll : BaseWnd
             }
         }
 
-        // The sections below add their keys without a ContainsKey check, so an ID that is already
-        // present throws ArgumentException.
-        if (GData.PlayerParams.GetWorldBoss() != null)
+        if (GData.PlayerParams.GetWorldBoss() != null && !sortActivities.ContainsKey(_VESTIGESDATA_.GetData(4000)))
         {
             sortActivities.Add(_VESTIGESDATA_.GetData(4000), null);
         }
 
         //乱入玩法和每日活动
-        if (GData.g_bPVP)
+        if (GData.g_bPVP && !sortActivities.ContainsKey(_VESTIGESDATA_.GetData(DataDefineManager.VES_PVP)))
         {
             sortActivities.Add(_VESTIGESDATA_.GetData(DataDefineManager.VES_PVP), null);
         }
 
-        if (GData.g_bDailyActivity)
+        if (GData.g_bDailyActivity && !sortActivities.ContainsKey(_VESTIGESDATA_.GetData(DataDefineManager.VES_DAILYACTIVITY)))
         {
             sortActivities.Add(_VESTIGESDATA_.GetData(DataDefineManager.VES_DAILYACTIVITY), null);
         }
@@ -263,7 +261,7 @@ public class VestigesMapControll : BaseWnd
             foreach (DB_ACTIVITY_DATA item in limitActivity)
             {
                 _VESTIGESDATA_ map = _VESTIGESDATA_.GetData(item.target);
-                if (map != null)
+                if (map != null && !sortActivities.ContainsKey(map))
                 {
                     sortActivities.Add(map, item);
                 }
