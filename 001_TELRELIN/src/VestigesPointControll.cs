@@ -297,7 +297,7 @@ public class VestigesPointControll : BaseWnd
                         }
                         // A group of 0 shows every stage. A group with no progress entry shows
                         // only the first stage.
-                        if(VestigesData.uGroup <= 0 )
+                        if(VestigesData == null || VestigesData.uGroup <= 0 )
                         {
                             ShowPointsData.AddRange(InitPointsData);
                         }
