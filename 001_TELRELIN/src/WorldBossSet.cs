@@ -58,6 +58,7 @@ public class WorldBossSet : MonoBehaviour {
             
             if (MonsterData != null&&MonsterData.Valid)
             {
+                m_BossPhoto.gameObject.SetActive(true);
                 m_BossPhoto.atlas = GData.dataLoadManager.LoadObject(MonsterData.pAtlas).GetComponent<UIAtlas>();
                 // param4 selects the portrait sprite suffix; unknown values use the plain "head"
                 // sprite.
