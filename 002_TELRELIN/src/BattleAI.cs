@@ -1019,8 +1019,8 @@ public class BattleAI : CoroutineManager
 			}
 			else
 			{
-				// A hit that does not match can be softened no further than nParam[...,1] percent
-				// of the raw damage, which makes the output at least that much damage.
+				// A hit that does not match does at most nParam[...,1] percent of the raw damage
+				// (0 absorbs it).
 				if (output < input * m_MagicData.nParam[m_nRuleIndex, 1] / 100)
 					output = input * m_MagicData.nParam[m_nRuleIndex, 1] / 100;
 				return base.OnHit(attacker, magicdata, input, ref output);
@@ -2184,15 +2184,15 @@ public class BattleAI : CoroutineManager
 		for (int i = 0; i < m_Battlers.Length; i++)
 		{
 			// A hero searches from the main target onward and wraps around; a monster always takes
-			// the first living enemy. The early return does not update m_SameRange, so a later
-			// "Same" rule keeps the older list.
+			// the first living enemy. The early return also updates m_SameRange, so a later
+			// "Same" rule uses this target.
 			Battler battler = attacker is HeroBattler ? 
 				m_Battlers[(i + m_MainTarget) % m_Battlers.Length] : m_Battlers[i];
 			//找到血不为0且对方阵营
 			if (battler == null || battler.HP <= 0 || !IsEnemy(attacker, battler))
 				continue;
 			battlers.Add(battler);
-			return battlers;
+			return m_SameRange = battlers;
 		}
 		return m_SameRange = battlers;
 	}
