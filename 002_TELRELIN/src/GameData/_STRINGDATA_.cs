@@ -55,8 +55,8 @@ namespace TELRELIN.GameData {
           break;
         }
         reservedString = _RESERVEDDATA_.GetData ((uint)index).pString;
-        // With allowSpace set, no entry is compared and the method always returns false.
-        if (allowSpace) continue;
+        // With allowSpace set, entries that are only whitespace are not compared.
+        if (allowSpace && string.IsNullOrWhiteSpace (reservedString)) continue;
         if (pText.Contains (reservedString)) {
           return true;
         }
