@@ -135,11 +135,11 @@ namespace TELRELIN.Network
 			return true;
 		}
 
-		// floats are written with the plain ToString(), in the current culture.
+		// floats are written with ToString(CultureInfo.InvariantCulture).
 		public static bool ParseFloat( ref string p, ref float value )
 		{
 			string s = null;
-			return ParseString( ref p, ref s ) && float.TryParse( s, NumberStyles.Float, CultureInfo.CurrentCulture, out value );
+			return ParseString( ref p, ref s ) && float.TryParse( s, NumberStyles.Float, CultureInfo.InvariantCulture, out value );
 		}
 
 		public static bool ParseTime( ref string p, ref DateTime value )

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -170,8 +171,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             p += LastScore.ToString("x") + ",";
             p += LastRank.ToString("x") + ",";
             // DefPower is the only number written with the default ToString, not hex. Its text
-            // form follows the current culture, so ParseFloat must read the same format.
-            p += DefPower.ToString() + ",";
+            // form uses the invariant culture, so ParseFloat must read the same format.
+            p += DefPower.ToString(CultureInfo.InvariantCulture) + ",";
             p += ArrayToString(AtkTeamIDs) + ",";
             p += ArrayToString(DefTeamIDs) + ",";
             p += ArrayToString(DefTeams) + ",";
