@@ -830,9 +830,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			p += reputation.ToString("x") + ',';
 			p += pvp_point.ToString("x") + ',';
 			p += pve_point.ToString("x") + ',';
-			// energy is the only field written in decimal via float.ToString() rather than hex,
-			// and ParseFloat reads it back. All the neighbouring integer fields are hex.
-			p += energy.ToString() + ',';
+			// energy is the only field written in decimal via float.ToString() with the invariant
+			// culture rather than hex, and ParseFloat reads it back. All the neighbouring integer fields are hex.
+			p += energy.ToString(System.Globalization.CultureInfo.InvariantCulture) + ',';
 			p += extraenergy.ToString("x") + ',';
 			return p;
 		}
