@@ -166,7 +166,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer {
         public string account = string.Empty;
         public string invite_id = string.Empty;
         public string verify = string.Empty;
-        public C2A_NotifyToken notify_token;
+        public C2A_NotifyToken notify_token = new C2A_NotifyToken();
 
         public C2M_MapLogin()
         {
@@ -258,8 +258,6 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer {
             ProtocolString += invite_id + ",";
             ProtocolString += verify + ",";
 
-            // Calls ToString on notify_token directly, so it must be non-null. The default
-            // constructor leaves it null.
             ProtocolString += "{" + notify_token.ToString() + "},";
 
             return ProtocolString;
@@ -503,7 +501,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer {
         public DB_WORLDBOSS_DATA WorldBoss = new DB_WORLDBOSS_DATA();
         public DB_EXPLOREMAP_DATA[] ExploreMaps = new DB_EXPLOREMAP_DATA[0];
         /// <summary>
-        /// Built here, unlike in C2M_MapLogin, so DefaultToString can call NotifyToken.ToString on
+        /// Built here, as in C2M_MapLogin, so DefaultToString can call NotifyToken.ToString on
         /// a fresh instance.
         /// </summary>
         public C2A_NotifyToken NotifyToken = new C2A_NotifyToken();
