@@ -32,11 +32,11 @@ public class TutorialBattle : BattleAI
 		(m_Battlers[7] as MonsterBattler).m_DropHero = null;
 		(m_Battlers[7] as MonsterBattler).m_DropItem = null;
 
-		// Battler 5's drop hero is read from battler 6's table, so both tables must be non-empty
-		// for heros[0] to exist.
+		// Battler 5's drop hero is read from its own table, which must be non-empty for heros[0]
+		// to exist.
 		if( m_Round < m_PointData.nRound( m_NowType ).Length && (m_Battlers[5] as MonsterBattler).m_MonsterData.uDropHero( m_NowType ).Length > 0 )
 		{
-			var heros = (m_Battlers[6] as MonsterBattler).m_MonsterData.uDropHero( m_NowType );
+			var heros = (m_Battlers[5] as MonsterBattler).m_MonsterData.uDropHero( m_NowType );
 			(m_Battlers[5] as MonsterBattler).m_DropHero = _GAMEDATA_<uint, _HERODATA_>.GetData( heros[0] );
 		}
 		if( m_Round < m_PointData.nRound( m_NowType ).Length && (m_Battlers[7] as MonsterBattler).m_MonsterData.uDropHero( m_NowType ).Length > 0 )
