@@ -408,7 +408,7 @@ public class CalculationWnd : BaseWnd
 			protocol.invite_leader = GData.PlayerParams.m_lLeader;
 			protocol.invite_level = GData.PlayerParams.m_cLevel;
 
-			GData.PostMessage(TaskType.NetworkTask, 20006, protocol);
+			GData.PostMessage(TaskType.NetworkTask, TELRELIN.NetworkTasks.NetworkTask.MessageHandle_SendPacketBackground, protocol);
 		}
 		End();
 	}

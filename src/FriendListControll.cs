@@ -145,7 +145,7 @@ public class FriendListControll : BaseWnd
         {
             C2M_UpdateFriendNumber update = new C2M_UpdateFriendNumber();
             update.lFriendNumber = friendNumber;
-            GData.PostMessage(TaskType.NetworkTask, /*C2M_UpdateFriendNumber*/ 20006, update);
+            GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, update);
         }
     }
     //点击好友事件

@@ -117,7 +117,7 @@ public class NowLoading : MonoBehaviour
                 // answered.
                 gameObject.SetActive(false);
                 CommonAskWnd.CreateCommonAskWnd(string.Empty, m_TimeoutMsg, Tip, Tip);
-                GData.PostMessage(TaskType.NetworkTask, 20004, new object());
+                GData.PostMessage(TaskType.NetworkTask, TELRELIN.NetworkTasks.NetworkTask.MessageHandle_ReconnectTimeout, new object());
             }
         }
     }
@@ -229,14 +229,14 @@ public class NowLoading : MonoBehaviour
                 Debug.Log("ServerOpenChickOpen");
                 gameObject.SetActive(false);
                 CommonAskWnd.CreateCommonAskWnd(string.Empty, m_TimeoutMsg, Tip, Tip);
-                GData.PostMessage(TaskType.NetworkTask, 20004, new object());
+                GData.PostMessage(TaskType.NetworkTask, TELRELIN.NetworkTasks.NetworkTask.MessageHandle_ReconnectTimeout, new object());
             }
             else
             {
                 Debug.Log("ServerOpenChickClose");
                 gameObject.SetActive(false);
 
-                GData.PostMessage(TaskType.NetworkTask, 20004, new object());
+                GData.PostMessage(TaskType.NetworkTask, TELRELIN.NetworkTasks.NetworkTask.MessageHandle_ReconnectTimeout, new object());
                 // The close message has no cancel callback, so the only way out is QuitGame.
                 CommonAskWnd.CreateCommonAskWnd(string.Empty, TitleControll.m_ConnectionData.pStage, QuitGame, null);
             }
@@ -245,7 +245,7 @@ public class NowLoading : MonoBehaviour
         {
             gameObject.SetActive(false);
             CommonAskWnd.CreateCommonAskWnd(string.Empty, m_TimeoutMsg, Tip, Tip);
-            GData.PostMessage(TaskType.NetworkTask, 20004, new object());
+            GData.PostMessage(TaskType.NetworkTask, TELRELIN.NetworkTasks.NetworkTask.MessageHandle_ReconnectTimeout, new object());
             Debug.Log("LoadConnectionCoroutine_Fail");
         }
     }

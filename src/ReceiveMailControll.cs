@@ -766,7 +766,7 @@ public class ReceiveMailControll : BaseWnd
 		{
 			C2M_ReadMail send = new C2M_ReadMail();
 			send.UniqID = this.m_NowMail.m_Mail.UniqID;
-			GData.PostMessage(TaskType.NetworkTask, 20006, send);
+			GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
 		}
 		// This releases the lock that MailClick took, so no other action can start while the read
 		// panel is sliding in.

@@ -2473,7 +2473,7 @@ public class TutorialWnd : MonoBehaviour
         send.del = 0u;
         // Each finish step sends its own flag bit and sets it locally at once, so later checks see
         // it without waiting for the server.
-        GData.PostMessage(TaskType.NetworkTask, 20006, send);
+        GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
         GData.PlayerParams.m_uFlag |= 2u;
         this.NextStep();
     }
@@ -2482,7 +2482,7 @@ public class TutorialWnd : MonoBehaviour
         C2M_ModifyFlag send = new C2M_ModifyFlag();
         send.add = 4u;
         send.del = 0u;
-        GData.PostMessage(TaskType.NetworkTask, 20006, send);
+        GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
         GData.PlayerParams.m_uFlag |= 4u;
         this.NextStep();
     }
@@ -2491,7 +2491,7 @@ public class TutorialWnd : MonoBehaviour
         C2M_ModifyFlag send = new C2M_ModifyFlag();
         send.add = 8u;
         send.del = 0u;
-        GData.PostMessage(TaskType.NetworkTask, 20006, send);
+        GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
         GData.PlayerParams.m_uFlag |= 8u;
         this.NextStep();
     }
@@ -2500,7 +2500,7 @@ public class TutorialWnd : MonoBehaviour
         C2M_ModifyFlag send = new C2M_ModifyFlag();
         send.add = 16u;
         send.del = 0u;
-        GData.PostMessage(TaskType.NetworkTask, 20006, send);
+        GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
         GData.PlayerParams.m_uFlag |= 16u;
         this.NextStep();
     }
@@ -2509,7 +2509,7 @@ public class TutorialWnd : MonoBehaviour
         C2M_ModifyFlag send = new C2M_ModifyFlag();
         send.add = 32u;
         send.del = 0u;
-        GData.PostMessage(TaskType.NetworkTask, 20006, send);
+        GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketBackground, send);
         GData.PlayerParams.m_uFlag |= 32u;
         this.NextStep();
     }

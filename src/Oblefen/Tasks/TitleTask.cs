@@ -145,12 +145,12 @@ namespace Oblefen.Tasks
 			// task and sends nothing.
 			if (protocol.wPort == 0)
 			{
-				GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, 20002, null);
+				GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, NetworkTask.MessageHandle_ResetConnect, null);
 				yield break;
 			}
 
 			GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask,
-				20005,
+				NetworkTask.MessageHandle_SendPacketAccount,
 				new CMD_Disconnect());
 
 			// Waits for the patcher's settings thread to finish before login data is stored and
@@ -226,7 +226,7 @@ namespace Oblefen.Tasks
 			}
 			else
 			{
-				GData.PostMessage(TaskType.NetworkTask, 20002, null);
+				GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_ResetConnect, null);
 			}
 		}
 
@@ -275,7 +275,7 @@ namespace Oblefen.Tasks
 			// Only the MD5 of the password's bytes in Encoding.Default is sent. The bytes for a
 			// given string depend on the platform's default code page.
 			send.Password = TELRELIN.Utility.MD5(Encoding.Default.GetBytes(ContinueCodePassword));
-			GData.PostMessage(TaskType.NetworkTask, 20005, send);
+			GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketAccount, send);
 		}
 
 		System.Collections.IEnumerator _A2C_InputContinueCode(A2C_InputContinueCode protocol)
@@ -319,7 +319,7 @@ namespace Oblefen.Tasks
 				C2A_CheckContinueCode send = new C2A_CheckContinueCode();
 				send.Account = protocol.Account;
 				send.ContinueID = protocol.ContinueID;
-				GData.PostMessage(TaskType.NetworkTask, 20005, send);
+				GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketAccount, send);
 			}
 		}
 		#endregion
@@ -429,7 +429,7 @@ namespace Oblefen.Tasks
 			// The client's protocol version is sent with the account, so the server can answer
 			// with a note such as 208.
 			send.uVersion = (uint)ProtocolID.ProtocolVersion;
-			GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, 20005, send);
+			GData.PostMessage(TELRELIN.Tasks.Base.TaskType.NetworkTask, NetworkTask.MessageHandle_SendPacketAccount, send);
 		}
 
 		public void TitleClick()

@@ -604,7 +604,7 @@ namespace TELRELIN.NetworkTasks
                 case ProtocolID.M2C_CREATE_PLAYER:
                 case ProtocolID.M2C_CHECK_NAME:
                 case ProtocolID.M2C_CHOOSE_HERO:
-                    GData.PostMessage(TaskType.TitleTask, 20000, protocolBase);
+                    GData.PostMessage(TaskType.TitleTask, TitleTask.Message_Protocol, protocolBase);
                     break;
                 case ProtocolID.M2C_GET_FRIEND:
                     {
