@@ -546,7 +546,7 @@ public class DailyActivityControl : BaseWnd
 
         DrawPageControl pControl = DrawPageControl.Create();
         pControl.transform.parent = this.transform;
-        pControl.m_NowDraw = 2;
+        pControl.m_NowDraw = DrawPageControl.DrawKind.POINT_DRAW;
         pControl.gameObject.SetActive(false);
 
         m_MainScreenControll.m_NextWnd = pControl;

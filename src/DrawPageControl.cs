@@ -304,7 +304,7 @@ public class DrawPageControl : BaseWnd
     /// </summary>
     void SetDrawBtn()
     {
-        if (m_NowDraw == 1 || m_NowDraw == 2)
+        if (m_NowDraw == DrawKind.SOUL_DRAW || m_NowDraw == DrawKind.POINT_DRAW)
         { }
         else if (m_DrawActivity != null)
         {
@@ -1368,21 +1368,21 @@ public class DrawPageControl : BaseWnd
     /// </summary>
     public void GetDrawInfo()
     {
-        C2M_GetDrawInfo vFriendInvite = new C2M_GetDrawInfo();
-        if (m_NowDraw == 1)
-            vFriendInvite.DrawType = 4;
-        else if (m_NowDraw == 2)
-            vFriendInvite.DrawType = 6;
-        else if (m_NowDraw == 3)
-            vFriendInvite.DrawType = 9;
-        else if (m_NowDraw == 5)
-            vFriendInvite.DrawType = 12;
-        else if (m_NowDraw == 6)
-            vFriendInvite.DrawType = 15;
-        else if (m_NowDraw == 7)
-            vFriendInvite.DrawType = 18;
+        C2M_GetDrawInfo vDrawInfo = new C2M_GetDrawInfo();
+        if (m_NowDraw == DrawKind.SOUL_DRAW)
+            vDrawInfo.DrawType = 4;
+        else if (m_NowDraw == DrawKind.POINT_DRAW)
+            vDrawInfo.DrawType = 6;
+        else if (m_NowDraw == DrawKind.SPECIAL_DRAW)
+            vDrawInfo.DrawType = 9;
+        else if (m_NowDraw == DrawKind.SPECIAL_DRAW2)
+            vDrawInfo.DrawType = 12;
+        else if (m_NowDraw == DrawKind.SPECIAL_DRAW3)
+            vDrawInfo.DrawType = 15;
+        else if (m_NowDraw == DrawKind.SPECIAL_DRAW4)
+            vDrawInfo.DrawType = 18;
         // Posted without a receiver, unlike the draw requests, and the UI lock is not taken.
-        NetworkTask.PostPacket(vFriendInvite);
+        NetworkTask.PostPacket(vDrawInfo);
     }
     /// <summary>
     /// Builds (hero ID, rank) pairs from two parallel arrays. DrawHeroRank must be at least as long
