@@ -156,7 +156,7 @@ using UnityEngine;
             if (m_NowMode == Mode.GIFT)
             {
                 _ITEMDATA_ I = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemData.ItemID);
-                if (I.cType == 1)
+                if (I.cType == (byte)_ITEMDATA_.ITEMTYPE.GIFT)
                 {
                     m_ItemBlocker.SetActive(false);
                     m_BlockerLabel.text = string.Empty;
@@ -170,7 +170,7 @@ using UnityEngine;
             else if (m_NowMode == Mode.GUILD_BOSS)
             {
                 _ITEMDATA_ I = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemData.ItemID);
-                if (I.cType == 22)
+                if (I.cType == (byte)_ITEMDATA_.ITEMTYPE.GUILD_BOSS)
                 {
                     m_ItemBlocker.SetActive(false);
                     m_BlockerLabel.text = string.Empty;

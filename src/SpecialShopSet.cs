@@ -64,7 +64,7 @@ public class SpecialShopSet : MonoBehaviour
         // The price text is the string-table prefix 1713 followed by PVPPrice.
         m_Price.text = _GAMEDATA_<UInt32, _STRINGDATA_>.GetData(1713).pString + ShopData.PVPPrice.ToString();
 
-        if (ShopData.cType == 2)//道具
+        if (ShopData.cType == (byte)SHOPTYPE.ITEM)//道具
         {
             m_Type = SHOPTYPE.ITEM;
             DB_ITEM_DATA Item = new DB_ITEM_DATA();
@@ -73,7 +73,7 @@ public class SpecialShopSet : MonoBehaviour
 
             ShopSet(Item);
         }
-        else if (ShopData.cType == 1)//英雄
+        else if (ShopData.cType == (byte)SHOPTYPE.HERO)//英雄
         {
             m_Type = SHOPTYPE.HERO;
             DB_HERO_DATA Hero = new DB_HERO_DATA();
