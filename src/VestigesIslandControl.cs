@@ -65,10 +65,10 @@ public class VestigesIslandControl : BaseWnd {
 		List<_VESTIGESDATA_> Islands = new List<_VESTIGESDATA_>();
 		switch (m_Type) {
 		// Only types 10001 and 11 produce islands. Any other type leaves the list empty.
-		case 10001:
+		case DataDefineManager.VES_PAST_CHALLENGE:
 			Islands = GData.PlayerParams.GetIsland();
 			break;
-		case 11:
+		case DataDefineManager.VES_GALLERY:
 			Islands = GData.PlayerParams.GetStoryIsland();
 			break;
 		}
@@ -122,7 +122,7 @@ public class VestigesIslandControl : BaseWnd {
 	/// window leaves and that island's map is opened and pushed straight away.
 	/// </summary>
 	void CheckBattle() {
-		if (m_Type != 10001) {
+		if (m_Type != DataDefineManager.VES_PAST_CHALLENGE) {
 			return;
 		}
 		

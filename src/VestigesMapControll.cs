@@ -45,7 +45,7 @@ public class VestigesMapControll : BaseWnd
         foreach (Transform Obj in m_Objs)
         {
             Obj.localPosition = new Vector3(m_LeaveX, Obj.localPosition.y, Obj.localPosition.z);
-            if (m_Type == 1)
+            if (m_Type == DataDefineManager.VES_AWARD)
             {
                 MapSet Map = Obj.gameObject.GetComponent<MapSet>();
                 if (Map != null)
@@ -55,7 +55,7 @@ public class VestigesMapControll : BaseWnd
             }
         }
         // The fast-collect button is shown only for type 1.
-        m_FastGet.SetActive(m_Type == 1 ? true : false);
+        m_FastGet.SetActive(m_Type == DataDefineManager.VES_AWARD ? true : false);
         m_MapTitle.SetActive(true);
         m_MapMenu.SetActive(true);
     }

@@ -101,8 +101,8 @@ public class VestigesPointControll : BaseWnd
         {
             switch( m_Type )
             {
-                case 1: LoadAward(); break;
-                case 1001:
+                case DataDefineManager.VES_AWARD: LoadAward(); break;
+                case DataDefineManager.VES_ACTIVITY:
                     {
                         if(m_MapID == 4000)
                         {
@@ -127,8 +127,8 @@ public class VestigesPointControll : BaseWnd
     {
         switch( m_Type )
         {
-            case 1: LoadAward(); break;
-            case 1001:
+            case DataDefineManager.VES_AWARD: LoadAward(); break;
+            case DataDefineManager.VES_ACTIVITY:
                 {
                     if (m_MapID == 4000)
                     {
@@ -147,7 +147,7 @@ public class VestigesPointControll : BaseWnd
         if(m_WorldBossAward != null)
         {
             // The world-boss award button is shown only for the boss map, type 1001 with map 4000.
-            m_WorldBossAward.SetActive((m_Type == 1001) && (m_MapID == 4000));
+            m_WorldBossAward.SetActive((m_Type == DataDefineManager.VES_ACTIVITY) && (m_MapID == 4000));
         }
         if( m_ButtonEasy != null && m_ButtonNormal != null && m_ButtonHard != null )
         {
@@ -167,7 +167,7 @@ public class VestigesPointControll : BaseWnd
         m_ButtonEasy.SetActive(false);
         m_ButtonNormal.SetActive(false);
         m_ButtonHard.SetActive(false);
-        if(m_Type != 101)
+        if(m_Type != DataDefineManager.VES_NEW_CHALLENGE_01)
         {
             return;
         }
@@ -258,7 +258,7 @@ public class VestigesPointControll : BaseWnd
             List<_POINTDATA_> ShowPointsData = new List<_POINTDATA_>(); 
             switch( m_Type )
             {
-                case 10001:
+                case DataDefineManager.VES_PAST_CHALLENGE:
                     {
                         if(VestigesData != null)
                         {
@@ -289,7 +289,7 @@ public class VestigesPointControll : BaseWnd
                         }
                     }
                     break;
-                case 1001:
+                case DataDefineManager.VES_ACTIVITY:
                     {
                         if(VestigesData != null)
                         {
@@ -322,7 +322,7 @@ public class VestigesPointControll : BaseWnd
                         }
                     }
                     break;
-                case 101:
+                case DataDefineManager.VES_NEW_CHALLENGE_01:
                     {
                         if(VestigesData != null)
                         {
@@ -389,7 +389,7 @@ public class VestigesPointControll : BaseWnd
                         }
                     }
                     break;
-                case 10:
+                case DataDefineManager.VES_PVE:
                     {
                         if(VestigesData != null)
                         {
@@ -412,7 +412,7 @@ public class VestigesPointControll : BaseWnd
                         }
                         break;
                     }
-                case 11:
+                case DataDefineManager.VES_GALLERY:
                     {
                         if(VestigesData != null)
                         {
@@ -460,13 +460,13 @@ public class VestigesPointControll : BaseWnd
             set.transform.localPosition = new Vector3(0,-165*(Points.Count - 1 - i),0);
             // The clear mark is hidden for the story-replay types 10 and 11. The AP and stage
             // widgets are switched off for them further down.
-            set.m_ClearShow = !(m_Type == 10 || m_Type == 11);
+            set.m_ClearShow = !(m_Type == DataDefineManager.VES_PVE || m_Type == DataDefineManager.VES_GALLERY);
             set.m_NowType = m_NowType;
             set.SetData(Points[i].id);
             set.m_ClickFunc = Click;
             set.m_RaidClickFunc = RaidClick;
             m_Objs.Add(PointObject.transform);
-            if(m_Type == 10 || m_Type == 11)
+            if(m_Type == DataDefineManager.VES_PVE || m_Type == DataDefineManager.VES_GALLERY)
             {
                 set.m_AP.gameObject.SetActive(false);
                 set.m_Stage.gameObject.SetActive(false);
@@ -598,7 +598,7 @@ public class VestigesPointControll : BaseWnd
         _POINTDATA_ PointData = _GAMEDATA_<uint,_POINTDATA_>.GetData(PointID);
         // For type 1 the id is an award id, not a stage id. A missing stage record is expected
         // there and must not stop the click.
-        if(PointData == null && (byte)m_Type != 1 )
+        if(PointData == null && (byte)m_Type != DataDefineManager.VES_AWARD )
         {
             return;
         }
@@ -606,7 +606,7 @@ public class VestigesPointControll : BaseWnd
         // packet, and every earlier branch returns after showing a dialog.
         switch ( m_Type )
         {
-            case 10001:
+            case DataDefineManager.VES_PAST_CHALLENGE:
                 {
                     // This is the same energy-cap check as in the 1001/101 case, but the hero and
                     // item checks below compare counts with limits directly instead of calling
@@ -657,8 +657,8 @@ public class VestigesPointControll : BaseWnd
                     }
                 }
                 break;
-            case 1001:
-            case 101:
+            case DataDefineManager.VES_ACTIVITY:
+            case DataDefineManager.VES_NEW_CHALLENGE_01:
                 {
                     // A stage whose AP is above the energy cap can never be entered. It is
                     // rejected before any purchase is offered.
@@ -733,8 +733,8 @@ public class VestigesPointControll : BaseWnd
                     }
                 }
                 break;
-            case 10:
-            case 11:
+            case DataDefineManager.VES_PVE:
+            case DataDefineManager.VES_GALLERY:
                 {
                     _POINTDATA_ Pdata = _GAMEDATA_<uint,_POINTDATA_>.GetData(PointID);
                     if(Pdata != null)
@@ -750,7 +750,7 @@ public class VestigesPointControll : BaseWnd
                     }
                 }
                 break;
-            case 1:
+            case DataDefineManager.VES_AWARD:
                 {
                     _AWARDDATA_ AData = _GAMEDATA_<uint,_AWARDDATA_>.GetData(PointID);
                     DB_ACTIVITYAWARD_DATA ADataAc = GData.PlayerParams.m_ActivityAwardList.Find(delegate(DB_ACTIVITYAWARD_DATA x)
@@ -851,7 +851,7 @@ public class VestigesPointControll : BaseWnd
     private void RaidClick(uint PointID)
     {
         _POINTDATA_ PointData = _GAMEDATA_<uint,_POINTDATA_>.GetData(PointID);
-        if(PointData == null && (byte)m_Type != 1 )
+        if(PointData == null && (byte)m_Type != DataDefineManager.VES_AWARD )
         {
             return;
         }
@@ -863,7 +863,7 @@ public class VestigesPointControll : BaseWnd
         {
             // Quick clear exists only for type 101. Other types fall through without doing
             // anything.
-            case 101:
+            case DataDefineManager.VES_NEW_CHALLENGE_01:
                 {
                     int Result = 1;
                     if( PointData.nAp(m_NowType) > GData.PlayerParams.GetEnergy() && (GData.PlayerParams.GetPoint() + GData.PlayerParams.GetFreePoint()) >= _PRICEDATA_.GetEnergyResume(GData.PlayerParams.m_uBuyEnergyTimes) )

@@ -105,8 +105,8 @@ public class VestigesWndControll:BaseWnd {
 		VestigesMapControll Control = VestigesMapControll.Create();
 		// Type and group 101 select the main story map; CheckBattle uses the same value as its
 		// lowest group threshold.
-		Control.m_Type = 101;
-		Control.m_Group = 101;
+		Control.m_Type = DataDefineManager.VES_NEW_CHALLENGE_01;
+		Control.m_Group = DataDefineManager.VES_NEW_CHALLENGE_01;
 		Control.transform.parent = transform;
 		m_MainScreenControll.m_NextWnd = Control;
 		m_MainScreenControll.m_NextAction = MainScreenControll.Action.LOAD_NEXT_WND;
@@ -116,7 +116,7 @@ public class VestigesWndControll:BaseWnd {
 	
 	private void Island(){
 		VestigesIslandControl Control = VestigesIslandControl.Create();
-		Control.m_Type = 10001;
+		Control.m_Type = DataDefineManager.VES_PAST_CHALLENGE;
 		Control.transform.parent = transform;
 		m_MainScreenControll.m_NextWnd = Control;
 		m_MainScreenControll.m_NextAction = MainScreenControll.Action.LOAD_NEXT_WND;
@@ -127,8 +127,8 @@ public class VestigesWndControll:BaseWnd {
 	
 	private void Activity(){
 		VestigesMapControll Control = VestigesMapControll.Create();
-		Control.m_Type = 1001;
-		Control.m_Group = 1001;
+		Control.m_Type = DataDefineManager.VES_ACTIVITY;
+		Control.m_Group = DataDefineManager.VES_ACTIVITY;
 		Control.transform.parent = transform;
 		m_MainScreenControll.m_NextWnd = Control;
 		m_MainScreenControll.m_NextAction = MainScreenControll.Action.LOAD_NEXT_WND;
@@ -147,8 +147,8 @@ public class VestigesWndControll:BaseWnd {
 	
 	private void Award(){
 		VestigesMapControll Control = VestigesMapControll.Create();
-		Control.m_Type = 1;
-		Control.m_Group = 1;
+		Control.m_Type = DataDefineManager.VES_AWARD;
+		Control.m_Group = DataDefineManager.VES_AWARD;
 		Control.transform.parent = transform;
 		m_MainScreenControll.m_NextWnd = Control;
 		m_MainScreenControll.m_NextAction = MainScreenControll.Action.LOAD_NEXT_WND;
@@ -181,7 +181,7 @@ public class VestigesWndControll:BaseWnd {
 					Leave();
 					
 					VestigesIslandControl Control = VestigesIslandControl.Create();
-					Control.m_Type = 10001;
+					Control.m_Type = DataDefineManager.VES_PAST_CHALLENGE;
 					Control.transform.parent = transform;
 					Control.m_MainScreenControll = m_MainScreenControll;
 					Control.Open();
@@ -193,8 +193,8 @@ public class VestigesWndControll:BaseWnd {
 					Leave();
 					
 					VestigesMapControll Control = VestigesMapControll.Create();
-					Control.m_Type = 1001;
-					Control.m_Group = 1001;
+					Control.m_Type = DataDefineManager.VES_ACTIVITY;
+					Control.m_Group = DataDefineManager.VES_ACTIVITY;
 					Control.transform.parent = transform;
 					Control.m_MainScreenControll = m_MainScreenControll;
 					Control.Open();
@@ -206,8 +206,8 @@ public class VestigesWndControll:BaseWnd {
 					Leave();
 					
 					VestigesMapControll Control = VestigesMapControll.Create();
-					Control.m_Type = 101;
-					Control.m_Group = 101;
+					Control.m_Type = DataDefineManager.VES_NEW_CHALLENGE_01;
+					Control.m_Group = DataDefineManager.VES_NEW_CHALLENGE_01;
 					Control.transform.parent = transform;
 					Control.m_MainScreenControll = m_MainScreenControll;
 					Control.Open();
