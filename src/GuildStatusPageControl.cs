@@ -106,17 +106,7 @@ public class GuildStatusPageControl : BaseWnd
         m_LeaderName.text = GuildData.pMasterName;
         m_GuildIntro.text = GuildData.pIntroduction;
 
-        // Starts from the Apply button and switches to Cancel if the player applied to this guild.
-        m_ApplyButton.SetActive(true);
-        m_CancelButton.SetActive(false);
-        foreach (M2C_DB_GUILDAPPLY_DATA ApplyData in GData.PlayerParams.m_MyApplyList)
-        {
-            if (ApplyData.lGid == m_GuildID)
-            {
-                m_ApplyButton.SetActive(false);
-                m_CancelButton.SetActive(true);
-            }
-        }
+        Refresh();
 
         base.Open();
     }
