@@ -220,16 +220,6 @@ public class GuildRewardPageControl : BaseWnd
             return;
         }
 
-        // If the team slot for the current page is non-empty and differs from the current leader,
-        // that page becomes the leader. The page index is stored under the "Leader" pref and the
-        // main screen icon is refreshed.
-        if (GData.PlayerParams.m_Team[M2C_Team.IndexOf(m_CommonList.m_nNowPage, 1)] != 0 && GData.PlayerParams.m_lLeader != GData.PlayerParams.m_Team[M2C_Team.IndexOf(m_CommonList.m_nNowPage, 1)])
-        {
-            PlayerPrefs.SetInt("Leader", m_CommonList.m_nNowPage);
-            GData.PlayerParams.m_lLeader = GData.PlayerParams.m_Team[M2C_Team.IndexOf((int)m_CommonList.m_nNowPage, 1)];
-            m_MainScreenControll.SetLeaderIcon();
-        }
-
         // Lock is set before Leave so no other input starts a transition during the slide-out.
         // NextStep in WndLeave then performs the BACK action.
         MainScreenControll.g_Lock = true;
