@@ -849,7 +849,6 @@ public class TitleControll : MonoBehaviour {
         if (returnMsgNo == "1")
         {
             PlayerPrefs.SetString("LastLogin_1758Account", pAccount);
-            PlayerPrefs.SetString("LastLogin_1758Pwd", pPasswd);
             GData.g_pAccount = "1758_" + pAccountID;
             TouchClick();
         }

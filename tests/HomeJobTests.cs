@@ -388,6 +388,7 @@ namespace TELRELIN.Tests
 			s.WaitForMainScreen();
 			Assert.Equal("1758_u9", s.Received<C2A_Login>().Single().pAccount);
 			Assert.Equal("alice", PlayerPrefs.GetString("LastLogin_1758Account"));
+			Assert.Equal("", PlayerPrefs.GetString("LastLogin_1758Pwd"));
 		}
 
 		[Fact]
