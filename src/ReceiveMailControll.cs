@@ -684,7 +684,7 @@ public class ReceiveMailControll : BaseWnd
 		heroDetail.transform.parent = base.transform;
 		heroDetail.m_Close = new HeroDetail.CloseEvent(this.DetailClose);
 		// The list title and read panel are hidden while the detail view is shown. DetailClose
-		// shows both again, including the read panel even if it was closed when the view opened.
+		// shows both again; the read panel only for a mail, as a friend request opens none.
 		this.m_MailTitle.SetActive(false);
 		this.m_Read.SetActive(false);
 		this.m_MainScreenControll.m_NextWnd = heroDetail;
@@ -694,7 +694,7 @@ public class ReceiveMailControll : BaseWnd
 	private void DetailClose()
 	{
 		this.m_MailTitle.SetActive(true);
-		this.m_Read.SetActive(true);
+		this.m_Read.SetActive(this.m_MessageType == MessageType.MAIL);
 	}
 	private void OnTimeout()
 	{
