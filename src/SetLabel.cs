@@ -8,10 +8,7 @@ public class SetLabel : MonoBehaviour
 {
     public UILabel m_Label;
     public uint m_uStringID = 9999;
-    /// <summary>
-    /// Unity calls only the exact name Awake, so this method never runs on its own.
-    /// </summary>
-    void aWake()
+    void Awake()
     {
         _STRINGDATA_ Data = _GAMEDATA_<uint, _STRINGDATA_>.GetData(m_uStringID);
         if ((object)Data == null)
